@@ -242,7 +242,7 @@ public class EscapeMain : MonoBehaviour
     /// Puts the item in the first slot whose image is inactive and saves at once. Returns false and
     /// plays the full-bag dialogue when all six are used.
     /// </summary>
-    public bool ItemGet(ItemConfig _item, bool _showBigItem)
+    public bool ItemGet(ItemConfig _item, bool _showBigItem = false)
     {
         for (int i = 0;i< 6; i++)
         {

@@ -226,7 +226,7 @@ public class EscapeReal : MonoBehaviour
     /// Fills the first free slot and saves. When full it returns false with no dialogue, unlike
     /// EscapeMain.
     /// </summary>
-    public bool ItemGet(ItemConfig _item, bool _showBigItem)
+    public bool ItemGet(ItemConfig _item, bool _showBigItem = false)
     {
 
         for (int i = 0; i < 6; i++)

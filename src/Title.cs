@@ -65,7 +65,7 @@ public class Title : UtageUguiTitle
         CustomSaveData saveObj = sm.GetSaveData();
 
         // 再開情報がある場合は再開ボタンを表示する
-        if (saveObj.ContinueType != CustomSaveData.CONTINUE_SCENE.INIT)
+        if (saveObj.ContinueType != CustomSaveData.CONTINUE_SCENE.NONE)
         {
             startButton.SetActive(false);
             continueButton.SetActive(true);
