@@ -92,6 +92,10 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)transform.SelfAndDescendants()
             .Where(t => includeInactive || t.gameObject.activeInHierarchy)
             .Select(t => t.gameObject.GetComponent(typeof(T))).FirstOrDefault(c => c != null);
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.SelfAndDescendants()
+            .Where(t => includeInactive || t.gameObject.activeInHierarchy)
+            .SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
 
         public static GameObject Find(string name)
         {

@@ -1,0 +1,37 @@
+// Typed commands: a tap sends the method to the named object (a name or an "A/B" path), its argument
+// converted to the method's parameter type; a scenario message gets the argument as its Arg3 cell.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Utage;
+
+public static class Commands
+{
+    public static void Run(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return;
+        if (words[0] == "wait")
+        {
+            Loop.Seconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+            return;
+        }
+        if (words.Length < 2) throw new ArgumentException("usage: <object> <method> [arg] | wait <seconds>");
+        GameObject target = GameObject.Find(words[0]);
+        if (target == null) throw new ArgumentException("no active object named " + words[0]);
+        target.SendMessage(words[1], words.Length > 2 ? Argument(target, words[1], words[2]) : null);
+        Loop.Seconds(1f);
+    }
+
+    static object Argument(GameObject target, string method, string text)
+    {
+        Type type = target.GetComponents<MonoBehaviour>()
+            .SelectMany(c => c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(m => m.Name == method && m.GetParameters().Length == 1)
+            .Select(m => m.GetParameters()[0].ParameterType).FirstOrDefault() ?? typeof(string);
+        if (type == typeof(AdvCommandSendMessageByName)) return new AdvCommandSendMessageByName(text);
+        return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+}
