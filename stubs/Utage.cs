@@ -33,14 +33,16 @@ namespace Utage
     {
         readonly AdvEngine engine;
         internal AdvPage(AdvEngine engine) { this.engine = engine; }
-        /// <summary>Skipping is possible while a scenario plays.</summary>
-        public bool EnableSkip() => engine.CurrentLabel != null && !engine.IsEndScenario;
+        /// <summary>Skipping is possible on a page read before, or on any page with IsSkipUnread.</summary>
+        public bool EnableSkip() => !engine.IsEndScenario && (engine.Config.IsSkipUnread || engine.IsReadLabel);
     }
 
     /// <summary>Plays no content: a label is printed, and the scenario pauses on the next frame.</summary>
     public class AdvEngine : MonoBehaviour
     {
         int pauseFrame;
+        readonly System.Collections.Generic.HashSet<string> readLabels = new System.Collections.Generic.HashSet<string>();
+        internal bool IsReadLabel { get; private set; }
         public AdvConfig Config { get; } = new AdvConfig();
         public AdvPage Page { get; }
         public string CurrentLabel { get; private set; }
@@ -52,6 +54,7 @@ namespace Utage
         public void JumpScenario(string label)
         {
             CurrentLabel = label;
+            IsReadLabel = !readLabels.Add(label);
             IsEndScenario = false;
             pauseFrame = Time.frameCount + 1;
             Loop.Print("scenario: " + label);
