@@ -28,20 +28,22 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    /// <summary>Shown once its ad is loaded, as a banner is; Hide and Show print the change.</summary>
+    /// <summary>Shows itself when its ad has loaded (at the end of the frame), unless hidden by then;
+    /// Hide and Show print the change.</summary>
     public class BannerView
     {
         readonly string kind;
-        bool shown, destroyed;
+        bool loaded, hidden, shown, destroyed;
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) : this("banner") { }
         protected BannerView(string kind) { this.kind = kind; }
-        public void LoadAd(AdRequest request) => Set(true);
-        public void Show() => Set(true);
-        public void Hide() => Set(false);
-        public void Destroy() { Set(false); destroyed = true; }
+        public void LoadAd(AdRequest request) => World.SceneOps.Add(() => { loaded = true; Update(); });
+        public void Show() { hidden = false; Update(); }
+        public void Hide() { hidden = true; Update(); }
+        public void Destroy() { Hide(); destroyed = true; }
 
-        void Set(bool show)
+        void Update()
         {
+            bool show = loaded && !hidden && !destroyed;
             if (destroyed || shown == show) return;
             shown = show;
             Loop.Print("ad: " + kind + (show ? " shown" : " hidden"));

@@ -19,8 +19,9 @@ namespace DG.Tweening
         internal bool Step(float dt)
         {
             elapsed += dt;
-            if (elapsed < delay) return false;
-            float t = duration <= 0 ? 1f : Mathf01((elapsed - delay) / duration);
+            // Frame steps of 1/60 add up a hair short of whole seconds: a tiny tolerance keeps time.
+            if (elapsed < delay - 0.0001f) return false;
+            float t = duration <= 0 ? 1f : Mathf01((elapsed - delay + 0.0001f) / duration);
             try
             {
                 apply?.Invoke(t);

@@ -152,7 +152,7 @@ namespace Utage
         Action<Timer> onUpdate, onComplete;
         bool running;
         public bool AutoDestroy { get; set; }
-        public float Time01 => duration <= 0 ? 1f : Math.Min(1f, Math.Max(0f, (elapsed - delay) / duration));
+        public float Time01 => duration <= 0 ? 1f : Math.Min(1f, Math.Max(0f, (elapsed - delay + 0.0001f) / duration));
 
         public void StartTimer(float duration, Action<Timer> callbackUpdate, Action<Timer> callbackComplete, float delay = 0)
         {
@@ -170,7 +170,7 @@ namespace Utage
             if (!running) return;
             elapsed += UnityEngine.Time.deltaTime;
             onUpdate?.Invoke(this);
-            if (elapsed >= delay + duration) Finish();
+            if (elapsed >= delay + duration - 0.0001f) Finish();
         }
 
         void Finish()

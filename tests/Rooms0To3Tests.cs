@@ -6,7 +6,7 @@ using Xunit;
 
 public class Rooms0To3Tests : Play
 {
-    string[] Hint(string room) => Type(room + " OnTapHintBtn", "Dialog2Button OnTapButton2");
+    string[] Hint(string room) => Type(room + " OnTapHintBtn", "Dialog2Button OnTapButton2", "wait 1");
 
     static string[] Times(int n, string line) => Enumerable.Repeat(line, n).ToArray();
 

@@ -20,7 +20,8 @@ public class StartTests : Play
         Start();
         Assert.False(Title.startButton.activeSelf);
         Assert.True(Title.continueButton.activeSelf);
-        Assert.Equal("ad: banner hidden", Loop.Output.Last(l => l.StartsWith("ad: banner")));
+        Loop.Frames(1);
+        Assert.DoesNotContain("ad: banner shown", Loop.Output);
     }
 
     [Fact]
