@@ -19,6 +19,15 @@ public static class Layout
 
     public static T Add<T>(string name, UnityEngine.Object parent = null) where T : Component => Obj(name, parent, typeof(T)).GetComponent<T>();
 
+    /// <summary>n dials under parent: Text and Button on one object, each showing text.</summary>
+    public static GameObject[] Dials(string name, GameObject parent, int n, string text) =>
+        Enumerable.Range(0, n).Select(i =>
+        {
+            var dial = Obj(name + i, parent, typeof(Text), typeof(Button));
+            dial.GetComponent<Text>().text = text;
+            return dial;
+        }).ToArray();
+
     public static GameObject Hidden(GameObject go)
     {
         go.SetActive(false);

@@ -38,6 +38,21 @@ public abstract class Play : IDisposable
     /// <summary>From a fresh save: first tap, start, and the scenario's LoadGameScene n.</summary>
     protected string[] EnterRoom(int n) => Type("Title OnTapFirst", "Title OnTapContinue", "wait 2", "UtageResieveMessage LoadGameScene " + n, "wait 2");
 
+    /// <summary>A room's hint through the reward video: the lines shown, after the hint's replay.</summary>
+    protected string[] Hint(string room) => Type(room + " OnTapHintBtn", "Dialog2Button OnTapButton2", "wait 1");
+
+    protected static string[] Times(int count, string line) => Enumerable.Repeat(line, count).ToArray();
+
+    /// <summary>The room handed back to the novel: its scene unloaded, the label started, its flags
+    /// (when given) and the bag cleared.</summary>
+    protected static void AssertLeft(string[] shown, int n, string label = null, bool[] flags = null)
+    {
+        Assert.Contains(string.Format("scene unloaded: GameScene{0:00}", n), shown);
+        Assert.Contains("scenario: " + (label ?? "Ep" + n + ".NextNovelTitle"), shown);
+        Assert.All(flags ?? new bool[0], flag => Assert.False(flag));
+        Assert.All(Save.HaveItemSaveData, item => Assert.Equal(CustomSaveData.HAVE_ITEM.NONE, item));
+    }
+
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
     protected static CustomSaveData Save => SaveManager.Instance.GetSaveData();
 

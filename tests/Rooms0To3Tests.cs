@@ -6,18 +6,6 @@ using Xunit;
 
 public class Rooms0To3Tests : Play
 {
-    string[] Hint(string room) => Type(room + " OnTapHintBtn", "Dialog2Button OnTapButton2", "wait 1");
-
-    static string[] Times(int n, string line) => Enumerable.Repeat(line, n).ToArray();
-
-    void AssertCleared(string[] shown, int n, string label, bool[] flags)
-    {
-        Assert.Contains(string.Format("scene unloaded: GameScene{0:00}", n), shown);
-        Assert.Contains("scenario: " + label, shown);
-        Assert.All(flags, f => Assert.False(f));
-        Assert.All(Save.HaveItemSaveData, i => Assert.Equal(CustomSaveData.HAVE_ITEM.NONE, i));
-    }
-
     [Fact]
     public void Ep0_TutorialWalkCandleAndMatchLightTheRoom()
     {
@@ -36,7 +24,7 @@ public class Rooms0To3Tests : Play
             "EscapeMain OnTouchItemBtn 0", "Ep0 OnTouchCandleStickBtn", "wait 3")).ToArray();
         for (int i = 2; i <= 6; i++) Assert.Contains("scenario: チュートリアル" + i, shown);
         Assert.Contains("text: 明るくなったぞ！", shown);
-        AssertCleared(shown, 0, "Ep0.NextNovelTitle", Save.ep0_flags);
+        AssertLeft(shown, 0, "Ep0.NextNovelTitle", Save.ep0_flags);
         Assert.Equal(CustomSaveData.tutorialState.end, Save.tutorial);
     }
 
@@ -67,7 +55,7 @@ public class Rooms0To3Tests : Play
             "EscapeMain OnTouchItemBtn 0", "Ep1 touchKakudaiHeartDoor", "Ep1 touchKakudaiHeartDoorHole", "wait 3");
         Assert.Contains("text: 小さい扉の鍵が開いたよ！", shown);
         Assert.Contains("text: カギがあいたよ！", shown);
-        AssertCleared(shown, 1, "Ep1.NextNovelTitle", Save.ep1_flags);
+        AssertLeft(shown, 1, "Ep1.NextNovelTitle", Save.ep1_flags);
     }
 
     [Fact]
@@ -93,7 +81,7 @@ public class Rooms0To3Tests : Play
             "Ep2 OnTouchTableButton", "wait 3");
         foreach (var label in new[] { "EP2_バケツロープ", "EP2_水汲み", "EP2_カップ洗う", "EP2_カップ置く" })
             Assert.Contains("scenario: " + label, shown);
-        AssertCleared(shown, 2, "Ep2.NextNovelTitle", Save.ep2_flags);
+        AssertLeft(shown, 2, "Ep2.NextNovelTitle", Save.ep2_flags);
     }
 
     [Fact]
@@ -119,7 +107,7 @@ public class Rooms0To3Tests : Play
         shown = Type(black.Append("wait 3").ToArray());
         Assert.Contains("scenario: EP3_バラ", shown);
         Assert.Contains("scenario: EP3_最後", shown);
-        AssertCleared(shown, 3, "3章赤", Save.ep3_flags);
+        AssertLeft(shown, 3, "3章赤", Save.ep3_flags);
     }
 
     [Fact]

@@ -14,15 +14,6 @@ public class Rooms11To13Tests : Play
     static IEnumerable<string> Dial(string tap, params int[] presses) =>
         presses.SelectMany((n, i) => Enumerable.Repeat(tap + " " + i, n));
 
-    string[] Hint(string room) => Type(room + " OnTapHintBtn", "Dialog2Button OnTapButton2", "wait 2");
-
-    void AssertCleared(string[] shown, int n)
-    {
-        Assert.Contains("scene unloaded: GameScene" + n, shown);
-        Assert.Contains("scenario: Ep" + n + ".NextNovelTitle", shown);
-        Assert.All(Save.HaveItemSaveData, item => Assert.Equal(HAVE_ITEM.NONE, item));
-    }
-
     [Fact]
     public void Ep11_FrontYard_ScrewdriverMailboxBoxAndDoor()
     {
@@ -37,7 +28,7 @@ public class Rooms11To13Tests : Play
             "Ep11 OnTouchDoor", Dial("Ep11 OnTouchDoorBtn", 9, 0, 1, 1, 3, 10), "wait 3"));
         Assert.Contains("text: ドライバーを組み合わせたぞ！", shown);
         Assert.Contains("scenario: ED1_ドアあけ", shown);
-        AssertCleared(shown, 11);
+        AssertLeft(shown, 11);
         Assert.All(Save.ep11_flags, Assert.False);
     }
 
@@ -74,7 +65,7 @@ public class Rooms11To13Tests : Play
         Assert.Contains("scenario: ED2_メモに鉛筆", shown);
         Assert.Contains("text: アルミのペンケースだ。\n中に何か書いてあるね。", shown);
         Assert.Contains("text: ん？　これは......。", shown);
-        AssertCleared(shown, 12);
+        AssertLeft(shown, 12);
         Assert.All(Save.ep12_flags, Assert.False);
     }
 
@@ -103,7 +94,7 @@ public class Rooms11To13Tests : Play
         Assert.Contains("scenario: ED3_トランプキング", shown);
         Assert.Contains("text: ん？　これは......。", shown);
         Assert.Contains("scenario: ED3_クリア", shown);
-        AssertCleared(shown, 13);
+        AssertLeft(shown, 13);
         Assert.All(Save.ep13_flags, Assert.False);
     }
 

@@ -4,35 +4,22 @@ using HAVE = CustomSaveData.HAVE_ITEM;
 
 public class Rooms4To7Tests : Play
 {
-    string[] Hint(int n) => Type("Ep" + n + " OnTapHintBtn", "Dialog2Button OnTapButton2", "wait 1");
-
-    static string[] Times(int count, string line) => Enumerable.Repeat(line, count).ToArray();
-
-    static void AssertLeft(string[] shown, int n)
-    {
-        Assert.Contains(string.Format("scene unloaded: GameScene{0:00}", n), shown);
-        Assert.Contains("scenario: Ep" + n + ".NextNovelTitle", shown);
-    }
-
-    static void AssertBagEmpty() => Assert.All(Save.HaveItemSaveData, item => Assert.Equal(HAVE.NONE, item));
-
     [Fact]
     public void Ep4FlagsReadFourTwoOneThree()
     {
         EnterRoom(4);
-        Assert.Contains("scenario: ep4hint1", Hint(4));
+        Assert.Contains("scenario: ep4hint1", Hint("Ep4"));
         var shown = Type("Ep4 onTapBallBtn", "Ep4 onTapKingBtn", "Ep4 onTapFlag 0", "Ep4 onTapFlag 2", "Ep4 onTapFlag 3",
             "EscapeMain OnTouchItemBtn 4", "Ep4 onTapFlag 0");
         Assert.Contains("scenario: EP4_ボール", shown);
         Assert.Contains("scenario: EP4_マレット", shown);
         Assert.Equal(new[] { 4, 2, 0, 0 }, Save.ep4_flagNum);
-        Assert.Contains("scenario: ep4hint4", Hint(4));
+        Assert.Contains("scenario: ep4hint4", Hint("Ep4"));
         shown = Type("EscapeMain OnTouchItemBtn 2", "Ep4 onTapFlag 2", "EscapeMain OnTouchItemBtn 3", "Ep4 onTapFlag 3", "wait 2");
         Assert.Contains("scenario: EP4_最後", shown);
         AssertLeft(shown, 4);
         Assert.Equal(new[] { 1, 2, 3, 4 }, Save.ep4_flagNum);
         Assert.DoesNotContain(true, Save.ep4_flags);
-        AssertBagEmpty();
     }
 
     [Fact]
@@ -49,11 +36,11 @@ public class Rooms4To7Tests : Play
     public void Ep5MemoOnTheMugGivesTheBoxColours()
     {
         EnterRoom(5);
-        Assert.Contains("scenario: ep5hint1", Hint(5));
+        Assert.Contains("scenario: ep5hint1", Hint("Ep5"));
         Type("Ep5 OnTouchChairButton", "Ep5 OnTouchKakudaiChairPaper", "Ep5 OnTouchpaperButton", "Ep5 OnTouchKakudaiPaperPaper",
             "EscapeMain closeKakudaiImage", "Ep5 OnTouchMugcupButton", "Ep5 OnTouchPotButton");
         Assert.Equal(new[] { HAVE.EP5_MEMO1, HAVE.EP5_MEMO2, HAVE.EP5_MUG1, HAVE.EP5_POT }, Save.HaveItemSaveData.Take(4));
-        Assert.Contains("scenario: ep5hint5", Hint(5));
+        Assert.Contains("scenario: ep5hint5", Hint("Ep5"));
         var shown = Type("EscapeMain OnTouchItemBtn 2", "EscapeMain OnTouchItemBtn 2", "EscapeMain OnTouchItemBtn 3", "Ep5 BigItemTouchListener",
             "EscapeMain OnTouchItemBtn 0", "EscapeMain OnTouchItemBtn 0", "EscapeMain OnTouchItemBtn 1", "Ep5 BigItemTouchListener",
             "EscapeMain OnTouchItemBtn 0", "EscapeMain OnTouchItemBtn 0", "EscapeMain OnTouchItemBtn 2", "Ep5 BigItemTouchListener");
@@ -66,7 +53,6 @@ public class Rooms4To7Tests : Play
         Assert.Contains("text: ！！？？\n小鳥が！！", shown);
         AssertLeft(shown, 5);
         Assert.DoesNotContain(true, Save.ep5_flags);
-        AssertBagEmpty();
     }
 
     [Fact]
@@ -82,12 +68,12 @@ public class Rooms4To7Tests : Play
     public void Ep6RightRightLeftRightLeft()
     {
         EnterRoom(6);
-        Assert.Contains("scenario: ep6hint1", Hint(6));
+        Assert.Contains("scenario: ep6hint1", Hint("Ep6"));
         var shown = Type("Ep6 OnTouchStarDoor", "Ep6 OnTouchDoorButton 2", "Ep6 OnTouchDoorButton 2",
             "Ep6 OnTouchDoorButton 2", "Ep6 OnTouchDoorButton 2", "Ep6 OnTouchDoorButton 1", "Ep6 OnTouchDoorButton 1");
         Assert.Contains("scenario: EP6_右ドア", shown);
         Assert.Contains("scenario: EP6_左ドア", shown);
-        Assert.Contains("scenario: ep6hint1", Hint(6));
+        Assert.Contains("scenario: ep6hint1", Hint("Ep6"));
         shown = Type("Ep6 OnTouchDoorButton 2", "Ep6 OnTouchDoorButton 2", "Ep6 OnTouchDoorButton 1", "Ep6 OnTouchDoorButton 1", "wait 3");
         AssertLeft(shown, 6);
     }
@@ -107,12 +93,12 @@ public class Rooms4To7Tests : Play
     public void Ep7MendedCupEndsTheTeaParty()
     {
         EnterRoom(7);
-        Assert.Contains("scenario: ep7hint1", Hint(7));
+        Assert.Contains("scenario: ep7hint1", Hint("Ep7"));
         Type("Ep7 OnTouchUnderTable", "Ep7 OnTouchUnderTableCupButton", "Ep7 OnTouchLeftTable", "Ep7 OnTouchOnDishCupButton",
             "Ep7 OnTouchPotButton", "Ep7 OnTouchInPotCup", "Ep7 OnTouchRightTable", "Ep7 OnTouchCupButton", "Ep7 OnTouchInCupCupButton",
             "Ep7 OnTouchSconeButton", "Ep7 OnTouchKnifeButton", "Ep7 OnTouchMemoButton");
         Assert.Equal(new[] { HAVE.EP7_CUP_KAKERA, HAVE.EP7_SCONE, HAVE.EP7_KNIFE, HAVE.EP7_MEMO }, Save.HaveItemSaveData.Take(4));
-        Assert.Contains("scenario: ep7hint7", Hint(7));
+        Assert.Contains("scenario: ep7hint7", Hint("Ep7"));
         var shown = Type("EscapeMain OnTouchItemBtn 1", "EscapeMain OnTouchItemBtn 1", "EscapeMain OnTouchItemBtn 2", "Ep7 BigItemTouchListener");
         Assert.Contains("text: スコーンの中からカップのかけらが出てきた！", shown);
         Type("Ep7 OnTouchShelf", "Ep7 OnTouchShelfButton 0");
@@ -127,7 +113,6 @@ public class Rooms4To7Tests : Play
         Assert.Contains("scenario: EP7_最後", shown);
         AssertLeft(shown, 7);
         Assert.DoesNotContain(true, Save.ep7_flags);
-        AssertBagEmpty();
     }
 
     [Fact]

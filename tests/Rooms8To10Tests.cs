@@ -4,10 +4,7 @@ using Xunit;
 
 public class Rooms8To10Tests : Play
 {
-    static string[] Hint(int n) => new[] { "Ep" + n + " OnTapHintBtn", "Dialog2Button OnTapButton2", "wait 2" };
     static string[] Taps(string line, params int[] args) => args.Select(a => line + " " + a).ToArray();
-    static string[] Repeat(string line, int n) => Enumerable.Repeat(line, n).ToArray();
-    static bool NoItems => Save.HaveItemSaveData.All(i => i == CustomSaveData.HAVE_ITEM.NONE);
 
     // Ep8's hint is a sentence, not a label: GameScene jumps to it as a scenario label all the same.
     const string Ep8Hint = "scenario: 色を塗ろうとした上下と左右も色が塗れてしまうのか・・・。\n手当たり次第試してみよう。";
@@ -16,19 +13,16 @@ public class Rooms8To10Tests : Play
     public void Ep8RedPaintTurnsTheLeftBedBlackAndTheRightBedRed()
     {
         EnterRoom(8);
-        Assert.Contains(Ep8Hint, Type(Hint(8)));
+        Assert.Contains(Ep8Hint, Hint("Ep8"));
         Assert.Contains("text: 変な色のペンキを手に入れた！", Type("Ep8 OnTouchInkRed", "EscapeMain OnTouchItemBtn 0"));
         Assert.True(Save.ep8_flags[(int)CustomSaveData.EP8_FLAGS.IS_GET_INK_RED]);
-        Assert.Contains(Ep8Hint, Type(Hint(8)));
+        Assert.Contains(Ep8Hint, Hint("Ep8"));
         // The left bed alone all black does not clear: the right bed must be all red too.
         Assert.Contains("scenario: EP8_バラ", Type(Taps("Ep8 OnTouchLeftRose", 0, 2, 5, 7, 12)));
         var shown = Type(Taps("Ep8 OnTouchRightRose", 0, 2, 3, 7, 10).Append("wait 3").ToArray());
         Assert.Contains("sound: Audio/SE/success (volume 1)", shown);
         Assert.Contains("scenario: EP8_最後", shown);
-        Assert.Contains("scene unloaded: GameScene08", shown);
-        Assert.Equal("scenario: Ep8.NextNovelTitle", shown.Last());
-        Assert.DoesNotContain(true, Save.ep8_flags);
-        Assert.True(NoItems);
+        AssertLeft(shown, 8, flags: Save.ep8_flags);
     }
 
     [Fact]
@@ -43,9 +37,9 @@ public class Rooms8To10Tests : Play
     public void Ep9FlagsAndSticksSetOutAs4312PlusMinusOpenTheWay()
     {
         EnterRoom(9);
-        Assert.Contains("scenario: Ep9hint1", Type(Hint(9)));
+        Assert.Contains("scenario: Ep9hint1", Hint("Ep9"));
         Type("Ep9 OnTapMalletBtn");
-        Assert.Contains("scenario: Ep9hint2", Type(Hint(9)));
+        Assert.Contains("scenario: Ep9hint2", Hint("Ep9"));
         Assert.Contains("scenario: EP9_杭", Type("Ep9 onTapKingBtn"));
         // The stick spots are empty, their pictures hidden; the spots themselves take the taps.
         Type("EscapeMain OnTouchItemBtn 1", "spot4 OnPointerClick", "EscapeMain OnTouchItemBtn 2", "spot5 OnPointerClick",
@@ -54,11 +48,8 @@ public class Rooms8To10Tests : Play
             "spot2 OnPointerClick", "EscapeMain OnTouchItemBtn 2", "spot1 OnPointerClick");
         Assert.Equal(new[] { 4, 3, 0, 2, 5, 6 }, Save.ep9_flagNum);
         var shown = Type("EscapeMain OnTouchItemBtn 1", "spot2 OnPointerClick", "wait 3");
-        Assert.Contains("scene unloaded: GameScene09", shown);
-        Assert.Equal("scenario: Ep9.NextNovelTitle", shown.Last());
+        AssertLeft(shown, 9, flags: Save.ep9_flags);
         Assert.Equal(new[] { 1, 2, 3, 4, 0, 0 }, Save.ep9_flagNum);
-        Assert.DoesNotContain(true, Save.ep9_flags);
-        Assert.True(NoItems);
     }
 
     [Fact]
@@ -75,7 +66,7 @@ public class Rooms8To10Tests : Play
     public void Ep10TeaForTheQueenAfterTheBirdOpensTheDoor()
     {
         EnterRoom(10);
-        Assert.Contains("scenario: Ep10hint1", Type(Hint(10)));
+        Assert.Contains("scenario: Ep10hint1", Hint("Ep10"));
         Type("Ep10 OnTouchCupBtn", "Ep10 OnTouchTeapotBtn", "EscapeMain OnTouchItemBtn 0", "EscapeMain OnTouchItemBtn 0",
             "EscapeMain OnTouchItemBtn 1", "Ep10 BigItemTouchListener", "EscapeMain closeBigItem",
             "Ep10 OnTouchWaterPotBtn", "Ep10 OnTouchChairKakudaiBtn", "Ep10 OnTouchKakudaiHankachiBtn",
@@ -85,10 +76,10 @@ public class Rooms8To10Tests : Play
             "Ep10 BigItemTouchListener", "EscapeMain closeBigItem");
         Assert.Equal(new[] { CustomSaveData.HAVE_ITEM.EP10_CUP2, CustomSaveData.HAVE_ITEM.EP10_SPUIT2, CustomSaveData.HAVE_ITEM.EP10_CLOCK2 },
             Save.HaveItemSaveData.Take(3));
-        Assert.Contains("scenario: Ep10hint6", Type(Hint(10)));
+        Assert.Contains("scenario: Ep10hint6", Hint("Ep10"));
         Assert.Contains("scenario: EP10_箱", Type("Ep10 OnTouchBoxBtn"));
-        var dials = Repeat("Ep10 OnTouchKakudaiBoxBtn 0", 3).Concat(Repeat("Ep10 OnTouchKakudaiBoxBtn 1", 14))
-            .Concat(Repeat("Ep10 OnTouchKakudaiBoxBtn 2", 11)).Concat(Repeat("Ep10 OnTouchKakudaiBoxBtn 3", 11));
+        var dials = Times(3, "Ep10 OnTouchKakudaiBoxBtn 0").Concat(Times(14, "Ep10 OnTouchKakudaiBoxBtn 1"))
+            .Concat(Times(11, "Ep10 OnTouchKakudaiBoxBtn 2")).Concat(Times(11, "Ep10 OnTouchKakudaiBoxBtn 3"));
         var shown = Type(dials.Append("wait 1").ToArray());
         Assert.Contains("scenario: EP10_箱開け", shown);
         Assert.Equal("text: ！？！？\n中に小鳥が！！", shown.Last());
@@ -98,10 +89,7 @@ public class Rooms8To10Tests : Play
         Assert.Contains("scenario: EP10_女王紅茶", Type("EscapeMain closeKakudaiImage", "EscapeMain OnTouchItemBtn 0", "Ep10 OnTouchQueenBtn", "Ep10 QueenScale", "wait 1"));
         Assert.True(GameObject.Find("queenBtn2").activeSelf);
         shown = Type("Ep10 OnTouchDoor", "wait 3");
-        Assert.Contains("scene unloaded: GameScene10", shown);
-        Assert.Equal("scenario: EP10_ドア", shown.Last());
-        Assert.DoesNotContain(true, Save.ep10_flags);
-        Assert.True(NoItems);
+        AssertLeft(shown, 10, "EP10_ドア", Save.ep10_flags);
     }
 
     [Fact]

@@ -13,8 +13,6 @@ public static partial class Rooms
         ep.EscapeObjectPrefab = em.gameObject;
         GameObject Close(string name) => Hidden(Obj(name, ep, typeof(Image)));
         GameObject In(string name, GameObject parent) => Obj(name, parent, typeof(Image), typeof(Button));
-        GameObject[] Dials(string name, GameObject parent, int n) =>
-            Enumerable.Range(0, n).Select(i => { var d = Obj(name + i, parent, typeof(Text), typeof(Button)); d.GetComponent<Text>().text = "A"; return d; }).ToArray();
         ep.kakudaiKadan = Close("kakudaiKadan");
         ep.kakudaiKadan_grip = In("kakudaiKadan_grip", ep.kakudaiKadan);
         ep.kakudaiMilkBox = Close("kakudaiMilkBox");
@@ -25,10 +23,10 @@ public static partial class Rooms
         ep.kakudaiPost_memo = In("kakudaiPost_memo", ep.kakudaiPost_Open);
         ep.kakudaiBox = Close("kakudaiBox");
         ep.kakudaiBoxOpen = Close("kakudaiBoxOpen");
-        ep.kakudaiBox_Btn = Dials("kakudaiBox_Btn", ep.kakudaiBox, 3);
+        ep.kakudaiBox_Btn = Dials("kakudaiBox_Btn", ep.kakudaiBox, 3, "A");
         ep.kakudaiBoxText = ep.kakudaiBox_Btn.Select(d => d.GetComponent<Text>()).ToArray();
         ep.kakudaiDoor = Close("kakudaiDoor");
-        ep.kakudaiDoor_Btn = Dials("kakudaiDoor_Btn", ep.kakudaiDoor, 6);
+        ep.kakudaiDoor_Btn = Dials("kakudaiDoor_Btn", ep.kakudaiDoor, 6, "A");
         ep.kakudaiDoorText = ep.kakudaiDoor_Btn.Select(d => d.GetComponent<Text>()).ToArray();
     }
 }

@@ -1,5 +1,4 @@
 // GameScene12: the bedroom of cards, on EscapeReal.
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static Layout;
@@ -13,8 +12,6 @@ public static partial class Rooms
         ep.EscapeObjectPrefab = er.gameObject;
         GameObject Close(string name) => Hidden(Obj(name, ep, typeof(Image)));
         GameObject In(string name, GameObject parent) => Obj(name, parent, typeof(Image), typeof(Button));
-        GameObject[] Dials(string name, GameObject parent, int n, string text) =>
-            Enumerable.Range(0, n).Select(i => { var d = Obj(name + i, parent, typeof(Text), typeof(Button)); d.GetComponent<Text>().text = text; return d; }).ToArray();
         ep.dropPanel = Close("dropPanel");
         ep.curtainYure = Close("curtainYure");
         ep.dropCard1 = Obj("dropCard1", ep, typeof(Image), typeof(CanvasGroup));

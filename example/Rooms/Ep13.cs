@@ -16,13 +16,11 @@ public static partial class Rooms
         GameObject In(string name, GameObject parent) => Obj(name, parent, typeof(Image), typeof(Button));
         GameObject[] Row(string name, GameObject parent, int n, params Type[] types) =>
             Enumerable.Range(0, n).Select(i => Obj(name + i, parent, types)).ToArray();
-        GameObject[] Dials(string name, GameObject parent, int n) =>
-            Row(name, parent, n, typeof(Text), typeof(Button)).Select(d => { d.GetComponent<Text>().text = "0"; return d; }).ToArray();
         ep.Bsabun = new GameObject[4];
         ep.kakudai1 = Close("kakudai1");
         ep.kakudai1sabun = In("kakudai1sabun", ep.kakudai1);
         ep.kakudai2 = Close("kakudai2");
-        ep.kakudai2btn = Dials("kakudai2btn", ep.kakudai2, 7);
+        ep.kakudai2btn = Dials("kakudai2btn", ep.kakudai2, 7, "0");
         ep.kakudai3 = Close("kakudai3");
         ep.kakudai3sabun = In("kakudai3sabun", ep.kakudai3);
         ep.kakudai4 = Close("kakudai4");
@@ -37,7 +35,7 @@ public static partial class Rooms
         ep.kakudai7sabun = In("kakudai7sabun", ep.kakudai7);
         ep.kakudai8 = Close("kakudai8");
         ep.kakudai9 = Close("kakudai9");
-        ep.kakudai9btn = Dials("kakudai9btn", ep.kakudai9, 2);
+        ep.kakudai9btn = Dials("kakudai9btn", ep.kakudai9, 2, "0");
         ep.kakudai10 = Close("kakudai10");
         ep.kakudai10sabun = In("kakudai10sabun", ep.kakudai10);
     }

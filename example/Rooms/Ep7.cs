@@ -27,12 +27,7 @@ public static partial class Rooms
         ep.CupCupButton = Btn("CupCupButton", ep.KakudaiCup);
         ep.KakudaiShelf = Kakudai("KakudaiShelf");
         // The code reads the digit's Text and Button on the same object; each digit starts at 0.
-        ep.ShelfButton = new GameObject[4];
-        for (int i = 0; i < 4; i++)
-        {
-            ep.ShelfButton[i] = Obj("ShelfButton" + i, ep.KakudaiShelf, typeof(Text), typeof(Button));
-            ep.ShelfButton[i].GetComponent<Text>().text = "0";
-        }
+        ep.ShelfButton = Dials("ShelfButton", ep.KakudaiShelf, 4, "0");
         ep.KakudaiShelfOpen = Kakudai("KakudaiShelfOpen");
         ep.ShelfOpenBondoButton = Btn("ShelfOpenBondoButton", ep.KakudaiShelfOpen);
     }
