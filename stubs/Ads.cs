@@ -2,7 +2,6 @@
 // rebuilt here: they print what would be shown or hidden. A reward video reports FINISH then CLOSE,
 // or NO_AD when the network is off (GAME_NETWORK=off).
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -12,9 +11,7 @@ namespace GoogleMobileAds.Api
     public class AdSize
     {
         public static readonly AdSize SmartBanner = new AdSize(0, 0);
-        public int Width { get; }
-        public int Height { get; }
-        public AdSize(int width, int height) { Width = width; Height = height; }
+        public AdSize(int width, int height) { }
     }
 
     public class AdRequest
@@ -22,8 +19,7 @@ namespace GoogleMobileAds.Api
         public const string TestDeviceSimulator = "SIMULATOR";
         public class Builder
         {
-            readonly List<string> devices = new List<string>();
-            public Builder AddTestDevice(string deviceId) { devices.Add(deviceId); return this; }
+            public Builder AddTestDevice(string deviceId) => this;
             public AdRequest Build() => new AdRequest();
         }
     }

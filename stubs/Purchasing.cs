@@ -18,7 +18,7 @@ namespace UnityEngine.Purchasing
 {
     using UnityEngine.Purchasing.Extension;
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { PaymentDeclined, Unknown }
 
     public class ProductDefinition
     {

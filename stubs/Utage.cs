@@ -12,11 +12,9 @@ namespace Utage
     /// <summary>A screen: Open activates it and sends it "OnOpen"; Close deactivates it.</summary>
     public class UguiView : MonoBehaviour
     {
-        public UguiView PrevView { get; private set; }
         public void Open() => Open(null);
         public void Open(UguiView prev)
         {
-            PrevView = prev;
             gameObject.SetActive(true);
             gameObject.SendMessage("OnOpen", null, SendMessageOptions.DontRequireReceiver);
         }
@@ -45,7 +43,6 @@ namespace Utage
         internal bool IsReadLabel { get; private set; }
         public AdvConfig Config { get; } = new AdvConfig();
         public AdvPage Page { get; }
-        public string CurrentLabel { get; private set; }
         public bool IsEndScenario { get; private set; } = true;
         public bool IsPausingScenario => !IsEndScenario && Time.frameCount >= pauseFrame;
 
@@ -53,7 +50,6 @@ namespace Utage
 
         public void JumpScenario(string label)
         {
-            CurrentLabel = label;
             IsReadLabel = !readLabels.Add(label);
             IsEndScenario = false;
             pauseFrame = Time.frameCount + 1;
@@ -61,7 +57,7 @@ namespace Utage
         }
         public void StartGame(string label) => JumpScenario(label);
         public void StartGame() => JumpScenario("Start");
-        public void EndScenario() { IsEndScenario = true; CurrentLabel = null; }
+        public void EndScenario() => IsEndScenario = true;
     }
 
     public class AdvUguiManager : MonoBehaviour
@@ -152,7 +148,7 @@ namespace Utage
         Action<Timer> onUpdate, onComplete;
         bool running;
         public bool AutoDestroy { get; set; }
-        public float Time01 => duration <= 0 ? 1f : Math.Min(1f, Math.Max(0f, (elapsed - delay + 0.0001f) / duration));
+        float Time01 => duration <= 0 ? 1f : Math.Min(1f, Math.Max(0f, (elapsed - delay + 0.0001f) / duration));
 
         public void StartTimer(float duration, Action<Timer> callbackUpdate, Action<Timer> callbackComplete, float delay = 0)
         {
@@ -201,11 +197,11 @@ public class UtageUguiMainGame : Utage.UguiView
     [SerializeField] Utage.AdvEngine engine;
     public UtageUguiTitle title;
     public UtageUguiConfig config;
-    public bool IsAuto { get; private set; }
 
     public Utage.AdvEngine Engine => engine ? engine : (engine = FindObjectOfType<Utage.AdvEngine>());
 
-    public void OnTapAuto(bool isAuto) => IsAuto = isAuto;
+    /// <summary>Auto paging: there are no pages to turn here.</summary>
+    public void OnTapAuto(bool isAuto) { }
     public void OpenStartLabel(string label) { Open(); Engine.StartGame(label); }
     public void OpenStartGame() { Open(); Engine.StartGame(); }
 

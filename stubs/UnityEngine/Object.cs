@@ -37,8 +37,7 @@ namespace UnityEngine
         }
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) =>
+        static Object[] FindObjectsOfType(Type type) =>
             World.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
                 .Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray<Object>();
     }
@@ -156,9 +155,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => World.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => World.Coroutines.Remove(routine);
-        public void StopAllCoroutines() => World.StopCoroutines(this);
         public void Invoke(string methodName, float time) => World.Invokes.Add(new World.Invoked(this, methodName, Time.time + time));
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

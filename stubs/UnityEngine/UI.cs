@@ -68,7 +68,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public RectTransform rectTransform => (RectTransform)transform;
     }
 
     public class Image : Graphic

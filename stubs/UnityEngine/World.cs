@@ -165,8 +165,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner) => Coroutines.RemoveAll(c => c.owner == owner);
-
         static void Step(Coroutine co)
         {
             while (!co.done)
