@@ -1,7 +1,6 @@
 // Rooms 0-3 played through typed taps: each room from a fresh save to its novel label, and one
 // harmless mistake each.
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
 public class Rooms0To3Tests : Play
@@ -93,7 +92,12 @@ public class Rooms0To3Tests : Play
         Assert.DoesNotContain(shown, l => l.StartsWith("scenario:"));
     }
 
-    static bool[] Roses() => (bool[])typeof(Ep3).GetField("roseColor", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<Ep3>("Ep3"));
+    // Which roses show black, as the player sees them.
+    static bool[] Roses()
+    {
+        var ep = Find<Ep3>("Ep3");
+        return ep.rose.Select(r => r.GetComponent<UnityEngine.UI.Image>().sprite == ep.blackRose).ToArray();
+    }
 
     [Fact]
     public void Ep3_PaintingEveryBlackRoseRedEndsInTheRedChapter()

@@ -19,10 +19,15 @@ public class SaveTests : Play
         Save.PurchasedRemoveAds = Save.PurchasedExChapter = true;
         SaveManager.Instance.WriteSaveData();
 
-        string text = File.ReadAllText(Directory.GetFiles(SaveFolder).Single());
+        string file = Directory.GetFiles(SaveFolder).Single();
+        string text = File.ReadAllText(file);
         Assert.DoesNotContain("ContinueLabel", text);
         Assert.Contains("第3章", SaveCrypt.Decrypt(text));
 
+        // The save alone, in another folder: what comes back is read from the file.
+        string moved = Directory.CreateDirectory(Path.Combine(SaveFolder, "moved")).FullName;
+        File.Move(file, Path.Combine(moved, Path.GetFileName(file)));
+        System.Environment.SetEnvironmentVariable("GAME_DATA_PATH", moved);
         Start();
         Assert.False(Save.FirstStart);
         Assert.Equal(CustomSaveData.CONTINUE_SCENE.NOVEL, Save.ContinueType);
