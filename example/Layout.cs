@@ -19,6 +19,12 @@ public static class Layout
 
     public static T Add<T>(string name, UnityEngine.Object parent = null) where T : Component => Obj(name, parent, typeof(T)).GetComponent<T>();
 
+    /// <summary>A close-up: a picture under the room, hidden until the code shows it.</summary>
+    public static GameObject Closeup(string name, Component room) => Hidden(Obj(name, room, typeof(Image)));
+
+    /// <summary>Something to tap: a picture with a Button.</summary>
+    public static GameObject Tap(string name, UnityEngine.Object parent) => Obj(name, parent, typeof(Image), typeof(Button));
+
     /// <summary>n dials under parent: Text and Button on one object, each showing text.</summary>
     public static GameObject[] Dials(string name, GameObject parent, int n, string text) =>
         Enumerable.Range(0, n).Select(i =>
@@ -62,7 +68,7 @@ public static class Layout
     static object Placeholder(Type type, string name, Component owner)
     {
         if (type == typeof(Sprite)) return new Sprite { name = name };
-        if (type == typeof(GameObject)) return Obj(name, owner, typeof(Image), typeof(Button));
+        if (type == typeof(GameObject)) return Tap(name, owner);
         return Obj(name, owner, type).GetComponent(type);
     }
 }

@@ -12,11 +12,11 @@ public static partial class Rooms
         ep.EscapeObjectPrefab = em.gameObject;
         ep.queenBtn2 = Hidden(Obj("queenBtn2", ep, typeof(Image), typeof(Button)));
         // Close-ups share one parent: ShowKakudaiImage sends the one shown before to the new one's parent.
-        ep.kakudaiChair = Hidden(Obj("kakudaiChair", ep, typeof(Image)));
-        ep.kakudaiHankachiBtn = Obj("kakudaiHankachiBtn", ep.kakudaiChair, typeof(Image), typeof(Button));
-        ep.kakudaiSpuitBtn = Obj("kakudaiSpuitBtn", ep.kakudaiChair, typeof(Image), typeof(Button));
-        ep.kakudaiABC = Hidden(Obj("kakudaiABC", ep, typeof(Image)));
-        ep.kakudaiBox = Hidden(Obj("kakudaiBox", ep, typeof(Image)));
+        ep.kakudaiChair = Closeup("kakudaiChair", ep);
+        ep.kakudaiHankachiBtn = Tap("kakudaiHankachiBtn", ep.kakudaiChair);
+        ep.kakudaiSpuitBtn = Tap("kakudaiSpuitBtn", ep.kakudaiChair);
+        ep.kakudaiABC = Closeup("kakudaiABC", ep);
+        ep.kakudaiBox = Closeup("kakudaiBox", ep);
         ep.kakudaiBoxBtn = new GameObject[4];
         ep.kakudaiBoxText = new GameObject[4];
         for (int i = 0; i < 4; i++)
@@ -25,7 +25,7 @@ public static partial class Rooms
             ep.kakudaiBoxText[i] = Obj("kakudaiBoxText" + i, ep.kakudaiBoxBtn[i], typeof(Text));
             ep.kakudaiBoxText[i].GetComponent<Text>().text = "A";
         }
-        ep.kakudaiBoxOpen = Hidden(Obj("kakudaiBoxOpen", ep, typeof(Image)));
+        ep.kakudaiBoxOpen = Closeup("kakudaiBoxOpen", ep);
         ep.kakudaiBoxBirdBtn = Obj("kakudaiBoxBirdBtn", ep.kakudaiBoxOpen, typeof(Image), typeof(Button), typeof(CanvasGroup));
     }
 }

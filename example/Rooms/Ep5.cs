@@ -11,14 +11,13 @@ public static partial class Rooms
         var ep = room.Add<Ep5>();
         ep.EscapeObjectPrefab = em.gameObject;
         // Close-ups, hidden until shown; all share one parent, as ShowKakudaiImage puts the last one back there.
-        GameObject Kakudai(string name) => Hidden(Obj(name, ep));
-        ep.kakudaiChair = Kakudai("kakudaiChair");
-        ep.kakudaiPaper = Kakudai("kakudaiPaper");
-        ep.kakudaiBox = Kakudai("kakudaiBox");
+        ep.kakudaiChair = Closeup("kakudaiChair", ep);
+        ep.kakudaiPaper = Closeup("kakudaiPaper", ep);
+        ep.kakudaiBox = Closeup("kakudaiBox", ep);
         ep.kakudaiBoxOpen = Hidden(Obj("kakudaiBoxOpen", ep, typeof(Button)));
-        ep.kakudaiNum1 = Kakudai("kakudaiNum1");
-        ep.kakudaiNum8 = Kakudai("kakudaiNum8");
-        ep.kakudaiNum0 = Kakudai("kakudaiNum0");
+        ep.kakudaiNum1 = Closeup("kakudaiNum1", ep);
+        ep.kakudaiNum8 = Closeup("kakudaiNum8", ep);
+        ep.kakudaiNum0 = Closeup("kakudaiNum0", ep);
         ep.ChairPaperButton = Obj("ChairPaperButton", ep.kakudaiChair, typeof(Button));
         ep.PaperPaperButton = Obj("PaperPaperButton", ep.kakudaiPaper, typeof(Button));
         ep.KakudaiBoxButton = new GameObject[3];

@@ -9,7 +9,7 @@ public static partial class Rooms
         var em = room.EscapeMain();
         var ep = room.Add<Ep6>();
         ep.EscapeObjectPrefab = em.gameObject;
-        ep.kakudaiStarDoor = Hidden(Obj("kakudaiStarDoor", ep, typeof(UnityEngine.UI.Image)));
+        ep.kakudaiStarDoor = Closeup("kakudaiStarDoor", ep);
         ep.kakudaiStarDoorMoya = Obj("kakudaiStarDoorMoya", ep.kakudaiStarDoor, typeof(CanvasGroup));
         ep.kakudaiStarDoorMoya.GetComponent<CanvasGroup>().alpha = 0;
         ep.kakudaiStarDoorMoya.GetComponent<CanvasGroup>().blocksRaycasts = false;

@@ -11,24 +11,22 @@ public static partial class Rooms
         var ep = room.Add<Ep7>();
         ep.EscapeObjectPrefab = em.gameObject;
         // Close-ups, hidden until shown, all under one parent; the buttons the code hides sit inside them.
-        GameObject Kakudai(string name) => Hidden(Obj(name, ep));
-        GameObject Btn(string name, GameObject parent) => Obj(name, parent, typeof(Button));
-        ep.KakudaiLeftTable = Kakudai("KakudaiLeftTable");
-        ep.LeftTableSconeButton = Btn("LeftTableSconeButton", ep.KakudaiLeftTable);
-        ep.LeftTableCupButton = Btn("LeftTableCupButton", ep.KakudaiLeftTable);
-        ep.KakudaiRightTable = Kakudai("KakudaiRightTable");
-        ep.RightTableKnifeButton = Btn("RightTableKnifeButton", ep.KakudaiRightTable);
-        ep.RightTableMemoButton = Btn("RightTableMemoButton", ep.KakudaiRightTable);
-        ep.KakudaiUnderTable = Kakudai("KakudaiUnderTable");
-        ep.UnderTableCupButton = Btn("UnderTableCupButton", ep.KakudaiUnderTable);
-        ep.KakudaiPot = Kakudai("KakudaiPot");
-        ep.PotCupButton = Btn("PotCupButton", ep.KakudaiPot);
-        ep.KakudaiCup = Kakudai("KakudaiCup");
-        ep.CupCupButton = Btn("CupCupButton", ep.KakudaiCup);
-        ep.KakudaiShelf = Kakudai("KakudaiShelf");
+        ep.KakudaiLeftTable = Closeup("KakudaiLeftTable", ep);
+        ep.LeftTableSconeButton = Tap("LeftTableSconeButton", ep.KakudaiLeftTable);
+        ep.LeftTableCupButton = Tap("LeftTableCupButton", ep.KakudaiLeftTable);
+        ep.KakudaiRightTable = Closeup("KakudaiRightTable", ep);
+        ep.RightTableKnifeButton = Tap("RightTableKnifeButton", ep.KakudaiRightTable);
+        ep.RightTableMemoButton = Tap("RightTableMemoButton", ep.KakudaiRightTable);
+        ep.KakudaiUnderTable = Closeup("KakudaiUnderTable", ep);
+        ep.UnderTableCupButton = Tap("UnderTableCupButton", ep.KakudaiUnderTable);
+        ep.KakudaiPot = Closeup("KakudaiPot", ep);
+        ep.PotCupButton = Tap("PotCupButton", ep.KakudaiPot);
+        ep.KakudaiCup = Closeup("KakudaiCup", ep);
+        ep.CupCupButton = Tap("CupCupButton", ep.KakudaiCup);
+        ep.KakudaiShelf = Closeup("KakudaiShelf", ep);
         // The code reads the digit's Text and Button on the same object; each digit starts at 0.
         ep.ShelfButton = Dials("ShelfButton", ep.KakudaiShelf, 4, "0");
-        ep.KakudaiShelfOpen = Kakudai("KakudaiShelfOpen");
-        ep.ShelfOpenBondoButton = Btn("ShelfOpenBondoButton", ep.KakudaiShelfOpen);
+        ep.KakudaiShelfOpen = Closeup("KakudaiShelfOpen", ep);
+        ep.ShelfOpenBondoButton = Tap("ShelfOpenBondoButton", ep.KakudaiShelfOpen);
     }
 }
