@@ -1,4 +1,6 @@
 using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using HAVE = CustomSaveData.HAVE_ITEM;
 
@@ -48,11 +50,16 @@ public class Rooms4To7Tests : Play
             shown.Where(line => line.StartsWith("scenario: EP5_")));
         Assert.Equal(HAVE.EP5_MEMO4, Save.HaveItemSaveData[0]);
         shown = Type("EscapeMain closeBigItem", "Ep5 OnTouchboxButton", "Ep5 OnTouchKakudaiButton 1", "Ep5 OnTouchKakudaiButton 2",
-            "Ep5 OnTouchKakudaiButton 2", "wait 4");
+            "Ep5 OnTouchKakudaiButton 2", "Ep5 OnTouchKakudaiBoxOpen", "wait 4");
         Assert.Contains("scenario: EP5_箱開け", shown);
         Assert.Contains("text: ！！？？\n小鳥が！！", shown);
         AssertLeft(shown, 5);
         Assert.DoesNotContain(true, Save.ep5_flags);
+        // The open box's tap leaves a second time: NovelScene, the last scene, stays.
+        Assert.Equal("scenario: Ep5.NextNovelTitle", shown.Last(line => line.StartsWith("scenario:")));
+        Assert.True(SceneManager.GetSceneByName("NovelScene").isLoaded);
+        Type("MainGame OnTapConfig", "MenuWindow OnTapBackTitleFade", "wait 2");
+        Assert.NotNull(GameObject.Find("Title"));
     }
 
     [Fact]

@@ -60,8 +60,14 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
+        /// <summary>As in Unity, the last loaded scene is not unloaded: an error is logged and null returned.</summary>
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
+            if (World.Scenes.Count(s => s.loaded) <= 1)
+            {
+                Debug.LogError("Unloading the last loaded scene " + scene.name + " is not supported");
+                return null;
+            }
             var op = new AsyncOperation();
             World.SceneOps.Add(() => { Unload(scene.data); op.isDone = true; });
             return op;
