@@ -1,5 +1,6 @@
 // Typed commands: a tap sends the method to the named object (a name or an "A/B" path), its argument
-// converted to the method's parameter type; a scenario message gets the argument as its Arg3 cell.
+// converted to the method's parameter type; a scenario message gets the argument as its Arg3 cell,
+// left empty when no argument is typed.
 // Only what a button or the scenario can call is reached: public methods and scenario messages.
 using System;
 using System.Globalization;
@@ -24,7 +25,7 @@ public static class Commands
         if (target == null) throw new ArgumentException("no active object named " + words[0]);
         if (!Methods(target, words[1]).Any(m => m.IsPublic || m.GetParameters().Any(p => p.ParameterType == typeof(AdvCommandSendMessageByName))))
             throw new ArgumentException(words[0] + " has no tap or scenario message " + words[1]);
-        target.SendMessage(words[1], words.Length > 2 ? Argument(target, words[1], words[2]) : null);
+        target.SendMessage(words[1], Argument(target, words[1], words.Length > 2 ? words[2] : null));
         Loop.Seconds(1f);
     }
 
@@ -37,6 +38,6 @@ public static class Commands
         Type type = Methods(target, method).Where(m => m.GetParameters().Length == 1)
             .Select(m => m.GetParameters()[0].ParameterType).FirstOrDefault() ?? typeof(string);
         if (type == typeof(AdvCommandSendMessageByName)) return new AdvCommandSendMessageByName(text);
-        return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        return text == null ? null : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 }

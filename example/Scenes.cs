@@ -62,6 +62,7 @@ public static class Scenes
         main.GetComponent<MainGameEx>().SkipPanel = Hidden(Obj("SkipPanel", main));
         var skip = Add<UtageUguiSkipButtonState>("SkipToggle", main);
         skip.target = skip.gameObject.AddComponent<Toggle>();
+        skip.target.onValueChanged.AddListener(main.GetComponent<MainGameEx>().OnTapSkip);
         var chapter = Hidden(Obj("ChapterSelect", canvas, typeof(ChapterSelect), typeof(CanvasGroup))).GetComponent<ChapterSelect>();
         chapter.title = title;
         chapter.chapterContents = Obj("ChapterContents", chapter);
@@ -74,7 +75,11 @@ public static class Scenes
         var volume = Add<AudioChangeVolume>("Volume", menu);
         volume.BgmSlider = Obj("BgmSlider", volume, typeof(Slider));
         volume.SeSlider = Obj("SeSlider", volume, typeof(Slider));
-        volume.BgmSlider.GetComponent<Slider>().value = volume.SeSlider.GetComponent<Slider>().value = 1f;
+        foreach (var slider in new[] { volume.BgmSlider, volume.SeSlider })
+        {
+            slider.GetComponent<Slider>().value = 1f;
+            slider.GetComponent<Slider>().onValueChanged.AddListener(value => volume.setVolume());
+        }
 
         title.chapter = chapter;
         title.store = store;

@@ -56,33 +56,30 @@ public class MenuTests : Play
     [Fact]
     public void VolumeSlidersApplyToTheSoundAndReleasePlaysAChoice()
     {
-        Type("Title OnTapFirst", "Title OnTapMenu");
-        Find<Slider>("BgmSlider").value = 0.5f;
-        Find<Slider>("SeSlider").value = 0.2f;
-        var shown = Type("Volume setVolume", "Volume OnPointerUp");
+        var shown = Type("Title OnTapFirst", "Title OnTapMenu", "BgmSlider set_value 0.5", "SeSlider set_value 0.2", "Volume OnPointerUp",
+            "MenuWindow OnTapBack", "Title OnTapContinue", "wait 2", "UtageResieveMessage LoadGameScene 6", "wait 2");
         Assert.Contains("sound: Audio/SE/choice (volume 0.2)", shown);
-        AudioManager.Instance.PlayBGM(AUDIO.BGM_INDARK, 0.9f);
-        Assert.Equal("sound: Audio/BGM/InDark (volume 0.45)", Loop.Output.Last());
+        Assert.Contains("sound: Audio/BGM/CloseDoor_EP1 (volume 0.45)", shown);
     }
 
     [Fact]
     public void SkipPanelChoosesWhatIsSkippedAndTheToggleFollowsThePage()
     {
-        Type("Title OnTapFirst", "Title OnTapContinue", "wait 2");
+        Type("Title OnTapFirst", "Title OnTapContinue", "wait 2", "SkipToggle OnPointerClick");
         var config = Find<AdvEngine>("AdvEngine").Config;
         var panel = GameObject.Find("MainGame").GetComponent<MainGameEx>().SkipPanel;
-        Assert.False(Find<Toggle>("SkipToggle").interactable);
+        Assert.False(panel.activeSelf || Find<Toggle>("SkipToggle").isOn);
 
-        Type("MainGame OnTapSkip true");
+        // The same page again, read now, may be skipped.
+        Type("MainGame OnTapConfig", "MenuWindow OnTapBackTitleFade", "wait 2", "Title OnTapContinue", "wait 2", "SkipToggle OnPointerClick");
         Assert.True(panel.activeSelf);
         Type("MainGame OnTouchKidoku");
         Assert.True(config.IsSkip && !config.IsSkipUnread && !panel.activeSelf);
-        Type("MainGame OnTapSkip false");
+        Type("SkipToggle OnPointerClick");
         Assert.False(config.IsSkip);
-        Type("MainGame OnTapSkip true", "MainGame OnTouchNext");
+        Type("SkipToggle OnPointerClick", "MainGame OnTouchNext");
         Assert.True(config.IsSkip && config.IsSkipUnread);
-        Assert.True(Find<Toggle>("SkipToggle").interactable);
-        Type("MainGame OnTapSkip false", "MainGame OnTapSkip true", "MainGame OnTouchCancel");
+        Type("SkipToggle OnPointerClick", "SkipToggle OnPointerClick", "MainGame OnTouchCancel");
         Assert.False(config.IsSkip || panel.activeSelf);
 
         Type("MainGame OnTapConfig");

@@ -24,6 +24,10 @@ public class NovelTests : Play
         Assert.Equal("ad: native hidden", shown.Last(l => l.StartsWith("ad: native")));
         Assert.Contains("scenario: 第5章", shown);
 
+        // Without an argument the message takes its default: the banner is shown.
+        shown = Type("UtageResieveMessage SetBannerView false", "UtageResieveMessage SetBannerView");
+        Assert.Equal(new[] { "ad: banner hidden", "ad: banner shown" }, shown.Where(l => l.StartsWith("ad: banner")));
+
         Save.PurchasedRemoveAds = true;
         shown = Type("UtageResieveMessage SetBannerView true", "UtageResieveMessage SetNativeAdView true");
         Assert.DoesNotContain("ad: banner shown", shown);

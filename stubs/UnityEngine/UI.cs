@@ -108,14 +108,37 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>A tap (OnPointerClick) flips isOn and raises onValueChanged while the toggle is interactable, enabled and active.</summary>
     public class Toggle : Selectable
     {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
         public bool isOn;
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (!interactable || !isActiveAndEnabled) return;
+            isOn = !isOn;
+            onValueChanged.Invoke(isOn);
+        }
     }
 
+    /// <summary>A new value raises onValueChanged.</summary>
     public class Slider : Selectable
     {
-        public float value;
+        public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        float current;
+        public float value
+        {
+            get => current;
+            set
+            {
+                if (current == value) return;
+                current = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 
     public class ScrollRect : UIBehaviour
