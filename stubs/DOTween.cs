@@ -68,7 +68,7 @@ namespace DG.Tweening
 
     public static class DOVirtual
     {
-        public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true) =>
+        public static Tween DelayedCall(float delay, TweenCallback callback) =>
             TweenRunner.Add(new Tween { delay = delay, onComplete = callback });
     }
 

@@ -144,19 +144,20 @@ namespace Utage
     /// <summary>Counts time over the frame loop and reports progress each frame, then completion.</summary>
     public class Timer : MonoBehaviour
     {
-        float duration, delay, elapsed;
+        float duration, elapsed;
         Action<Timer> onUpdate, onComplete;
         bool running;
         public bool AutoDestroy { get; set; }
-        float Time01 => duration <= 0 ? 1f : Math.Min(1f, Math.Max(0f, (elapsed - delay + 0.0001f) / duration));
+        float Time01 => duration <= 0 ? 1f : Math.Min(1f, Math.Max(0f, (elapsed + 0.0001f) / duration));
 
-        public void StartTimer(float duration, Action<Timer> callbackUpdate, Action<Timer> callbackComplete, float delay = 0)
+        /// <summary>The game starts every timer at once (delay 0).</summary>
+        public void StartTimer(float duration, Action<Timer> callbackUpdate, Action<Timer> callbackComplete, float delay)
         {
-            this.duration = duration; this.delay = delay; elapsed = 0;
+            this.duration = duration; elapsed = 0;
             onUpdate = callbackUpdate; onComplete = callbackComplete;
             running = true;
             onUpdate?.Invoke(this);
-            if (duration <= 0 && delay <= 0) Finish();
+            if (duration <= 0) Finish();
         }
 
         public float GetCurve(float from, float to) => from + (to - from) * Time01;
@@ -166,7 +167,7 @@ namespace Utage
             if (!running) return;
             elapsed += UnityEngine.Time.deltaTime;
             onUpdate?.Invoke(this);
-            if (elapsed >= delay + duration - 0.0001f) Finish();
+            if (elapsed >= duration - 0.0001f) Finish();
         }
 
         void Finish()

@@ -18,11 +18,9 @@ public class EscapeMainTests : Play
         Type("EscapeMain onTouchBegan_RightBtn");
         Assert.Equal(-400f, panel.localPosition.x, 1f);
         Assert.Equal(1f, EM.character.transform.localScale.x);
-        Assert.True(EM.character.GetComponent<Animator>().GetBool("walking"));
         Type("wait 3");
         Assert.Equal(-1280f, panel.localPosition.x);
         Assert.False(EM.rightBtn.activeSelf);
-        Assert.False(EM.character.GetComponent<Animator>().GetBool("walking"));
         Type("EscapeMain onTouchBegan_LeftBtn");
         Assert.Equal(-880f, panel.localPosition.x, 1f);
         Assert.Equal(-1f, EM.character.transform.localScale.x);

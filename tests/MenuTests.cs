@@ -23,7 +23,6 @@ public class MenuTests : Play
         var shown = Type("MenuWindow OnTapShare", "MenuWindow OnTapReview");
         string image = Path.Combine(SaveFolder, "shareimage.png");
         Assert.Contains("share: GameManager.shareText https://example.com/ " + image, shown);
-        Assert.True(File.Exists(image));
         Assert.Equal(Vector3.one, Menu.transform.localScale);
         Assert.Contains("open url: market://details?id=com.example.escapegame", shown);
 

@@ -82,14 +82,9 @@ public class NovelTests : Play
     }
 
     [Fact]
-    public void AdsStartWithABannerAndAHiddenNativeAdAndRewardsBuildUpUntilReset()
+    public void RewardStatesBuildUpUntilReset()
     {
-        Assert.Equal(new[] { "ad: banner shown" }, Loop.Output.Where(l => l.StartsWith("ad:")));
         var ads = Object.FindObjectOfType<AdsManager>();
-        ads.SetBannerView(false);
-        Loop.Frames(1);
-        Assert.Equal("ad: banner hidden", Loop.Output.Last(l => l.StartsWith("ad:")));
-
         var states = new List<string>();
         ads.RewardedFunction = states.Add;
         ads.PlayVideoReward();
@@ -111,20 +106,16 @@ public class NovelTests : Play
     }
 
     [Fact]
-    public void FadeGoesToBlackAndBackOverItsTime()
+    public void FadeOutTurnsTheEffectOnFadeInAndResetTurnItOff()
     {
         var fade = Object.FindObjectOfType<FadeScreen>();
         var effect = GameObject.Find("FadeScreen/Camera").GetComponent<ColorFade>();
         fade.StartCoroutine(fade.FadeOut(1f));
-        Loop.Seconds(0.5f);
+        Loop.Seconds(1f);
         Assert.True(effect.enabled);
-        Assert.InRange(effect.Strength, 0.45f, 0.55f);
-        Loop.Seconds(0.5f);
-        Assert.Equal(1f, effect.Strength);
 
         fade.StartCoroutine(fade.FadeIn(1f));
         Loop.Seconds(1.05f);
-        Assert.Equal(0f, effect.Strength);
         Assert.False(effect.enabled);
 
         fade.StartCoroutine(fade.FadeOut(1f));

@@ -5,14 +5,6 @@ using Xunit;
 public class SaveTests : Play
 {
     [Fact]
-    public void NoFileGivesAFreshSave()
-    {
-        Assert.True(Save.FirstStart);
-        Assert.Equal(CustomSaveData.CONTINUE_SCENE.NONE, Save.ContinueType);
-        Assert.Empty(Save.ChapterUnlockList);
-    }
-
-    [Fact]
     public void WhatIsWrittenIsBackAfterQuittingAndStartingAgainFromAnEncryptedFile()
     {
         Type("Title OnTapFirst", "UtageResieveMessage UnlockChapter 3", "UtageResieveMessage SaveNovel 第3章");

@@ -58,7 +58,7 @@ public class StartTests : Play
     {
         Type("Title OnTapFirst", "UtageResieveMessage UnlockChapter 2", "UtageResieveMessage UnlockChapter 22", "Title OnTapChapter");
         var contents = Find<ChapterSelect>("ChapterSelect").chapterContents.transform;
-        Assert.Equal(new[] { "Button02" }, Enumerable.Range(0, 10).Select(i => contents.GetChild(i).gameObject)
+        Assert.Equal(new[] { "Button02" }, contents.Cast<Transform>().Take(10).Select(t => t.gameObject)
             .Where(g => g.activeSelf).Select(g => g.name));
         Assert.Equal(new[] { false, true, false }, new[] { "ButtonEpilogue", "ButtonNormal", "ButtonTrue" }
             .Select(n => contents.Find("Epilogue/" + n).gameObject.activeSelf));

@@ -15,10 +15,9 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Vector3 localEulerAngles;
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
         public Transform root => parentTransform is null ? this : parentTransform.root;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public Vector3 lossyScale => parentTransform is null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -50,7 +49,6 @@ namespace UnityEngine
             Vector3 s = parentTransform is null ? Vector3.one : parentTransform.lossyScale;
             localPosition = new Vector3(localPosition.x + x / s.x, localPosition.y + y / s.y, localPosition.z + z / s.z);
         }
-        public void Translate(Vector3 v) => Translate(v.x, v.y, v.z);
         public void Rotate(Vector3 eulers) => localEulerAngles = localEulerAngles + eulers;
 
         // A copy, so children may be reparented or destroyed while the caller walks them.

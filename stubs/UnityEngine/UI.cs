@@ -22,7 +22,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
     }
 
@@ -30,7 +29,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0, T1>> calls = new List<UnityAction<T0, T1>>();
         public void AddListener(UnityAction<T0, T1> call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg0, T1 arg1) { foreach (var c in calls.ToArray()) c(arg0, arg1); }
     }
 }
@@ -54,12 +52,6 @@ namespace UnityEngine.EventSystems
         }
 
         public List<Entry> triggers = new List<Entry>();
-
-        public void OnPointerUp(PointerEventData eventData)
-        {
-            foreach (var e in triggers.ToArray())
-                if (e.eventID == EventTriggerType.PointerUp) e.callback.Invoke(eventData);
-        }
     }
 }
 
