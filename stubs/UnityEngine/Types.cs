@@ -2,7 +2,6 @@
 // Screen, Input, JsonUtility, Resources, WWW) and the assets and components with no renderer behind
 // them (Sprite, AudioClip, AudioSource, Animator, Camera, Canvas, CanvasGroup).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 
