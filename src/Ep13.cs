@@ -567,6 +567,8 @@ public class Ep13 : MonoBehaviour
         );
 
 		if (GetFlags(CustomSaveData.EP13_FLAGS.IS_GET_TRUMPRABBIT) == false) {
+			// Without the rabbit card a press is not counted, so the entry starts once it is held.
+			kakudai6num[6] = 0;
 			return;
 		}
 		Debug.Log("num" + kakudai6num[kakudai6num[6]] + "count" + kakudai6num[6]);

@@ -82,6 +82,8 @@ public class Rooms11To13Tests : Play
         EnterRoom(13);
         Assert.Contains("scenario: ED3_ヒント1", Hint("Ep13"));
         const string close = "EscapeReal closeKakudaiImage", closeBig = "EscapeReal closeBigItem";
+        // Arrows pressed seven times before the rabbit card is held count for nothing.
+        Type(Lines("Ep13 OnTouchShelf2", Times(7, "Ep13 OnTouchKakudai6Btn 1"), close));
         Type(Lines("Ep13 OnTouchTable", "Ep13 OnTouchKakudai1Btn", closeBig, close,
             "Ep13 OnTouchShelf4", Dial("Ep13 OnTouchKakudai9Btn", 1, 2), "wait 1", "Ep13 OnTouchKakudai10Btn", closeBig, close));
         Assert.Contains("scenario: ED3_ヒント3", Hint("Ep13"));
@@ -91,6 +93,7 @@ public class Rooms11To13Tests : Play
             "Ep13 OnTouchKakudai5Btn", closeBig, close,
             "Ep13 OnTouchBox", Dial("Ep13 OnTouchKakudai2Btn", 1, 2, 7, 1, 2, 1, 3), "wait 1",
             "Ep13 OnTouchKakudai3Btn", "wait 3"));
+        Assert.Contains("text: 中になにかある！", shown);
         Assert.Contains("scenario: ED3_トランプキング", shown);
         Assert.Contains("text: ん？　これは......。", shown);
         Assert.Contains("scenario: ED3_クリア", shown);
