@@ -165,7 +165,7 @@ public class Title : UtageUguiTitle
         menuObject.blocksRaycasts = false;
 
         CustomSaveData saveObj = SaveManager.Instance.GetSaveData();
-        if (saveObj.PurchasedRemoveAds)
+        if (saveObj.PurchasedRemoveAds && adsManager != null)
         {
             adsManager.SetBannerView(false);
         }
