@@ -243,7 +243,8 @@ public class Ep2 : MonoBehaviour
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.ROPE_BACKET]);
             }));
         }
-        if (EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.BACKET_WATER && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.CUP_YOGORE)
+        if ((EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.BACKET_WATER && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.CUP_YOGORE)
+            || (EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.CUP_YOGORE && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.BACKET_WATER))
         {
             StartCoroutine(EscapeMain.Talk("EP2_カップ洗う", () =>
             {
