@@ -263,8 +263,8 @@ public class Ep5 : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each combination is checked in both orders (shown item plus chosen item), so each pair
-	/// appears twice with identical bodies. Editing one half of a pair means editing the other too.
+	/// Each combination is checked in both orders (shown item plus chosen item), so each pair but the
+	/// last appears twice with identical bodies. Editing one half of a pair means editing the other too.
 	/// </summary>
 	public void BigItemTouchListener(){
 		if(EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.EP5_MEMO1 && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.EP5_MEMO2){
@@ -309,7 +309,8 @@ public class Ep5 : MonoBehaviour {
 				EscapeMain.ItemGet(itemConfig[(int)itemEnum.MEMO4]);
       		}));
 		}
-		if(EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.EP5_MUG1 && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.EP5_POT){
+		if((EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.EP5_MUG1 && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.EP5_POT)
+			|| (EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.EP5_POT && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.EP5_MUG1)){
 			StartCoroutine(EscapeMain.Talk("EP5_マグカップに水", delegate ()
       		{
 				AudioManager.Instance.PlaySE("success");
