@@ -157,6 +157,7 @@ public class Ep4 : MonoBehaviour
             // The king sprite is only changed, never restored, since flags are not cleared while
             // the stage runs.
             kingBtn.GetComponent<Image>().sprite = kingSpr1;                
+            kingBtn.GetComponent<Button>().enabled = false;
         }
 
         EscapeMain.WhiteItemView();
