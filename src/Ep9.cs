@@ -422,7 +422,7 @@ public class Ep9 : MonoBehaviour
         {
             hintStr = "Ep9hint1";
         }
-        else if (GetFlagNum(1) != 3 || GetFlagNum(2) != 1 || GetFlagNum(3) != 2)
+        else if (GetFlagNum(0) != 4 || GetFlagNum(1) != 3 || GetFlagNum(2) != 1 || GetFlagNum(3) != 2)
         {
             hintStr = "Ep9hint2";
         }
