@@ -296,9 +296,6 @@ public class Ep0 : MonoBehaviour
 
     public void setTutorial()
     {
-        // The save is written before the state advances, so the new step is persisted only by a
-        // later write.
-        saveManager.WriteSaveData();
         _isTalking = true;
 
         var talkText = string.Empty;
@@ -339,6 +336,7 @@ public class Ep0 : MonoBehaviour
             default:
                 return;
         }
+        saveManager.WriteSaveData();
 
         // 1秒待って会話開始
         DOVirtual.DelayedCall(1f, () =>
