@@ -63,7 +63,7 @@ public class FadeScreen : MonoBehaviour
         }
         else
         {
-            start = isNew ? fade.Strength : 0;
+            start = isNew ? 0 : fade.Strength;
             end = color.a;
         }
 
