@@ -60,6 +60,7 @@ public class GameManager : MonoBehaviour
         // The bytes are copied to a real file path for the share plugin to open.
         string imagePath = Application.temporaryCachePath + "/shareimage.png";
         System.IO.File.WriteAllBytes(imagePath, www.bytes);
+        www.Dispose();
 
         yield return new WaitForEndOfFrame();
         RequestShare(text, url, imagePath);

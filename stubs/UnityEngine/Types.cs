@@ -114,7 +114,7 @@ namespace UnityEngine
     }
 
     /// <summary>Reads a local file path; there is no network download here.</summary>
-    public class WWW : AsyncOperation
+    public class WWW : AsyncOperation, IDisposable
     {
         public readonly byte[] bytes;
         public WWW(string url)
@@ -122,6 +122,8 @@ namespace UnityEngine
             bytes = File.ReadAllBytes(url.StartsWith("file://") ? url.Substring(7) : url);
             isDone = true;
         }
+        /// <summary>No native buffer stands behind the bytes here, so there is nothing to release.</summary>
+        public void Dispose() { }
     }
 
     /// <summary>A speaker stand-in: prints what starts, pauses, resumes and stops.</summary>
