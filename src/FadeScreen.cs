@@ -38,8 +38,8 @@ public class FadeScreen : MonoBehaviour
     {
         Camera camera = target.GetComponentInChildren<Camera>(true);
         ImageEffectBase imageEffect;
-        bool isNew;
-        ImageEffectUtil.TryGetComonentCreateIfMissing(ImageEffectType.ColorFade.ToString(), out imageEffect, out isNew, camera.gameObject);
+        bool alreadyEnabled;
+        ImageEffectUtil.TryGetComonentCreateIfMissing(ImageEffectType.ColorFade.ToString(), out imageEffect, out alreadyEnabled, camera.gameObject);
         ColorFade fade = imageEffect as ColorFade;
         imageEffect.enabled = false;
         fade.color.a = 0;
@@ -52,9 +52,9 @@ public class FadeScreen : MonoBehaviour
         float end;
         ImageEffectBase imageEffect;
         Camera camera = target.GetComponentInChildren<Camera>(true);
-        bool isNew;
+        bool alreadyEnabled;
 
-        ImageEffectUtil.TryGetComonentCreateIfMissing(ImageEffectType.ColorFade.ToString(), out imageEffect, out isNew, camera.gameObject);
+        ImageEffectUtil.TryGetComonentCreateIfMissing(ImageEffectType.ColorFade.ToString(), out imageEffect, out alreadyEnabled, camera.gameObject);
         ColorFade fade = imageEffect as ColorFade;
         if (inverse)
         {
@@ -63,7 +63,7 @@ public class FadeScreen : MonoBehaviour
         }
         else
         {
-            start = isNew ? 0 : fade.Strength;
+            start = alreadyEnabled ? fade.Strength : 0;
             end = color.a;
         }
 

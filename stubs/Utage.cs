@@ -132,11 +132,11 @@ namespace Utage
 
     public static class ImageEffectUtil
     {
-        public static bool TryGetComonentCreateIfMissing(string type, out ImageEffectBase component, out bool isCreated, GameObject target)
+        public static bool TryGetComonentCreateIfMissing(string type, out ImageEffectBase component, out bool alreadyEnabled, GameObject target)
         {
             component = target.GetComponent<ColorFade>();
-            isCreated = component == null;
-            if (isCreated) component = target.AddComponent<ColorFade>();
+            alreadyEnabled = component != null && component.enabled;
+            if (component == null) component = target.AddComponent<ColorFade>();
             return true;
         }
     }

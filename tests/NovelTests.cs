@@ -109,9 +109,12 @@ public class NovelTests : Play
     public void FadeOutTurnsTheEffectOnFadeInAndResetTurnItOff()
     {
         var fade = Object.FindObjectOfType<FadeScreen>();
+        fade.ResetFade();
         var effect = GameObject.Find("FadeScreen/Camera").GetComponent<ColorFade>();
         fade.StartCoroutine(fade.FadeOut(1f));
-        Loop.Seconds(1f);
+        Loop.Seconds(0.5f);
+        Assert.InRange(effect.Strength, 0.45f, 0.55f);
+        Loop.Seconds(0.5f);
         Assert.True(effect.enabled);
 
         fade.StartCoroutine(fade.FadeIn(1f));
