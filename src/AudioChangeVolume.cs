@@ -18,7 +18,7 @@ public class AudioChangeVolume : MonoBehaviour {
 
     public void OnPointerUp()
     {
-        AudioManager.Instance.PlaySE("choice", 0f);
+        AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE, 0f);
     }
 
 }

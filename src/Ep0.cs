@@ -96,7 +96,7 @@ public class Ep0 : MonoBehaviour
         // Rebuilds visuals from the saved flags, so a resumed prologue keeps taken items hidden
         // and the candle lit.
         refreshStage();
-        AudioManager.Instance.PlayBGM("Prologue", 0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_PROLOGUE, 0.9f);
 
         // Only a fresh save starts the tutorial here; later steps are advanced from Update or from
         // item actions.
@@ -185,7 +185,7 @@ public class Ep0 : MonoBehaviour
                 {
                     SaveFlags(CustomSaveData.EP0_FLAGS.IS_GET_CANDLE, true);
                     refreshStage();
-                    AudioManager.Instance.PlaySE("itemGet");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                     EscapeMain.textUpdate("ろうそくを手に入れた！");
                     // In the get step, the first candle or match pickup advances the tutorial to
                     // choice.
@@ -211,7 +211,7 @@ public class Ep0 : MonoBehaviour
                 {
                     SaveFlags(CustomSaveData.EP0_FLAGS.IS_GET_MATCHBOX, true);
                     refreshStage();
-                    AudioManager.Instance.PlaySE("itemGet");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                     EscapeMain.textUpdate("マッチの箱を手に入れた！\n中身は・・・無いみたいだね。");
                     if (saveObject.tutorial == CustomSaveData.tutorialState.walk)
                     {
@@ -236,7 +236,7 @@ public class Ep0 : MonoBehaviour
                 {
                     SaveFlags(CustomSaveData.EP0_FLAGS.IS_GET_MATCH, true);
                     refreshStage();
-                    AudioManager.Instance.PlaySE("itemGet");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                     EscapeMain.textUpdate("マッチ棒を手に入れた！");
                     if (saveObject.tutorial == CustomSaveData.tutorialState.get)
                     {
@@ -262,7 +262,7 @@ public class Ep0 : MonoBehaviour
                         SaveFlags(CustomSaveData.EP0_FLAGS.IS_CANDLE_BARN, true);
                         refreshStage();
                         EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.MATCH_BARNING);
-                        AudioManager.Instance.PlaySE("success");
+                        AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                         EscapeMain.textUpdate("明るくなったぞ！");
                         // Invoked by name after 2 s so the success text stays visible; renaming
                         // MoveToNovelScene breaks this without a compile error.
@@ -286,7 +286,7 @@ public class Ep0 : MonoBehaviour
                         SaveFlags(CustomSaveData.EP0_FLAGS.IS_SET_CANDLE, true);
                         refreshStage();
                         EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.CANDLE);
-                        AudioManager.Instance.PlaySE("success");
+                        AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                         setTutorial();
                     })
                 );
@@ -345,7 +345,7 @@ public class Ep0 : MonoBehaviour
                 () =>
                 {
                     tutorialPanel.SetActive(true);
-                    AudioManager.Instance.PlaySE("success");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                     TutorialCloseBtn.interactable = false;
                     DOVirtual.DelayedCall(1f, () =>
                     {
@@ -362,7 +362,7 @@ public class Ep0 : MonoBehaviour
 
         tutorialPanel.SetActive(false);
 
-        AudioManager.Instance.PlaySE("choice");
+        AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE);
     }
 
     public void BigItemTouchListener()
@@ -379,7 +379,7 @@ public class Ep0 : MonoBehaviour
                   () =>
                   {
                       SaveFlags(CustomSaveData.EP0_FLAGS.IS_GET_MATCH_BARN, true);
-                      AudioManager.Instance.PlaySE("success");
+                      AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                       EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.MATCH);
                       EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.MATCH_BOX);
                       EscapeMain.ItemGet(itemConfig[(int)itemEnum.MATCH_BARN]);
@@ -395,7 +395,7 @@ public class Ep0 : MonoBehaviour
                    () =>
                    {
                        SaveFlags(CustomSaveData.EP0_FLAGS.IS_GET_MATCH_BARN, true);
-                       AudioManager.Instance.PlaySE("success");
+                       AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                        EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.MATCH);
                        EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.MATCH_BOX);
                        EscapeMain.ItemGet(itemConfig[(int)itemEnum.MATCH_BARN]);

@@ -93,7 +93,7 @@ public class Ep1 : MonoBehaviour
 
         //セーブデータ
         refreshStage();
-        AudioManager.Instance.PlayBGM("CloseDoor_EP1", 0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_CLOSEDOOR_EP1, 0.9f);
     }
 
     // Update is called once per frame
@@ -141,7 +141,7 @@ public class Ep1 : MonoBehaviour
 
     public void touchRightBoxButton(int _btnNum)
     {
-        AudioManager.Instance.PlaySE("kachi");
+        AudioManager.Instance.PlaySE(AUDIO.SE_KACHI);
 
         // Each tap advances one digit and wraps 9 back to 0. For example, reaching 8 from a fresh
         // 0 takes eight taps.
@@ -168,7 +168,7 @@ public class Ep1 : MonoBehaviour
 
         DOVirtual.DelayedCall(1.0f, () =>
         {
-            AudioManager.Instance.PlaySE("success");
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
 
             touchKakudaiBox1();
 
@@ -186,7 +186,7 @@ public class Ep1 : MonoBehaviour
                 // true, so a failed pickup leaves the key in place to try again.
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.SMALLKEY]))
                 {
-                    AudioManager.Instance.PlaySE("itemGet");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                     SaveFlags(CustomSaveData.EP1_FLAGS.IS_GET_SMALLDOOR_KEY, true);
                     Button_kakudaiBox_SmallDoor_KEY.SetActive(false);
 
@@ -244,7 +244,7 @@ public class Ep1 : MonoBehaviour
         {
             StartCoroutine(EscapeMain.Talk("ハートの扉の鍵", () =>
             {
-                AudioManager.Instance.PlaySE("success");
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
 
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.HEART_DOOR_KEY);
                 SaveFlags(CustomSaveData.EP1_FLAGS.IS_USE_HEARTDOOR_KEY, true);
@@ -285,7 +285,7 @@ public class Ep1 : MonoBehaviour
 
     public void touchLeftBoxButton(int _btnNum)
     {
-        AudioManager.Instance.PlaySE("kachi");
+        AudioManager.Instance.PlaySE(AUDIO.SE_KACHI);
 
         // Wraps 0→1→2→0; the switch below must keep a case for each value the modulo can yield.
         leftBtnNum[_btnNum] = (leftBtnNum[_btnNum] + 1) % 3;
@@ -327,7 +327,7 @@ public class Ep1 : MonoBehaviour
 
         DOVirtual.DelayedCall(1.0f, () =>
         {
-            AudioManager.Instance.PlaySE("success");
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
 
             touchKakudaiLeftBox();
 
@@ -343,7 +343,7 @@ public class Ep1 : MonoBehaviour
             {
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.HEARTKEY]);
 
-                AudioManager.Instance.PlaySE("itemGet");
+                AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
 
                 SaveFlags(CustomSaveData.EP1_FLAGS.IS_GET_HEARTDOOR_KEY, true);
                 Button_kakudaiLeftBox_HeartDoor_KEY.SetActive(false);
@@ -376,7 +376,7 @@ public class Ep1 : MonoBehaviour
             {
                 StartCoroutine(EscapeMain.Talk("小さい扉の鍵", () =>
                 {
-                    AudioManager.Instance.PlaySE("success");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
 
                     EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.SMALLDOOR_KEY);
                     SaveFlags(CustomSaveData.EP1_FLAGS.IS_USE_SMALLDOOR_KEY, true);

@@ -98,7 +98,7 @@ public class Ep10 : MonoBehaviour {
         //ステージの見た目を更新
         refreshStage();
 
-         AudioManager.Instance.PlayBGM("Queen_EP5", 0.9f);
+         AudioManager.Instance.PlayBGM(AUDIO.BGM_QUEEN_EP5, 0.9f);
 
     }
 
@@ -167,7 +167,7 @@ public class Ep10 : MonoBehaviour {
             StartCoroutine( EscapeMain.Talk("EP10_懐中時計",
                  () => { if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.CLOCK1],true))
                 {
-                        AudioManager.Instance.PlaySE("itemGet");
+                        AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                         SaveFlags(CustomSaveData.EP10_FLAGS.IS_GET_CLOCK1,true);
                         refreshStage();
                     } })
@@ -188,7 +188,7 @@ public class Ep10 : MonoBehaviour {
                  () => {
                      if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.CUP1], true))
                      {
-                         AudioManager.Instance.PlaySE("itemGet");
+                         AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                          SaveFlags(CustomSaveData.EP10_FLAGS.IS_GET_CUP1, true);
                          refreshStage();
                      }
@@ -205,7 +205,7 @@ public class Ep10 : MonoBehaviour {
                  () => {
                      if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.TEAPOT], true))
                      {
-                         AudioManager.Instance.PlaySE("itemGet");
+                         AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                          SaveFlags(CustomSaveData.EP10_FLAGS.IS_GET_TEAPOT, true);
                          refreshStage();
                      }
@@ -256,7 +256,7 @@ public class Ep10 : MonoBehaviour {
                  () => {
                      if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.WATERPOT], true))
                      {
-                         AudioManager.Instance.PlaySE("itemGet");
+                         AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                          SaveFlags(CustomSaveData.EP10_FLAGS.IS_GET_WATERPOT, true);
                          refreshStage();
                      }
@@ -306,7 +306,7 @@ public class Ep10 : MonoBehaviour {
                  () => {
                      if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.HANKACHI], true))
                      {
-                         AudioManager.Instance.PlaySE("itemGet");
+                         AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                          SaveFlags(CustomSaveData.EP10_FLAGS.IS_GET_HANKACHI, true);
                          refreshStage();
                      }
@@ -323,7 +323,7 @@ public class Ep10 : MonoBehaviour {
                  () => {
                      if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.SPUIT1], true))
                      {
-                         AudioManager.Instance.PlaySE("itemGet");
+                         AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                          SaveFlags(CustomSaveData.EP10_FLAGS.IS_GET_SPUIT1, true);
                          refreshStage();
                      }
@@ -334,7 +334,7 @@ public class Ep10 : MonoBehaviour {
 
     public void OnTouchKakudaiBoxBtn(int _btnNun)
     {
-        AudioManager.Instance.PlaySE("kachi");
+        AudioManager.Instance.PlaySE(AUDIO.SE_KACHI);
         // Each dial cycles through the 16 letters of boxText; tapping a dial holding 15 ("P")
         // wraps it back to 0 ("A"). The index must stay in 0..15 because boxText is indexed with
         // it directly.
@@ -411,7 +411,7 @@ public class Ep10 : MonoBehaviour {
 
             StartCoroutine(EscapeMain.Talk("EP10_懐中時計ハンカチ",
                 () => {
-                    AudioManager.Instance.PlaySE("success");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                     // The result flag is saved before the item swap. ItemGet's result is not
                     // checked here, unlike the pickups.
                     SaveFlags(CustomSaveData.EP10_FLAGS.IS_GET_CLOCK2, true);
@@ -426,7 +426,7 @@ public class Ep10 : MonoBehaviour {
 
             StartCoroutine(EscapeMain.Talk("EP10_紙コップポット",
                 () => {
-                    AudioManager.Instance.PlaySE("success");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                     SaveFlags(CustomSaveData.EP10_FLAGS.IS_GET_CUP2, true);
                     EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP10_CUP1);
                     EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP10_TEAPOT);
@@ -439,7 +439,7 @@ public class Ep10 : MonoBehaviour {
 
             StartCoroutine(EscapeMain.Talk("EP10_水差しスポイト",
                 () => {
-                    AudioManager.Instance.PlaySE("success");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                     SaveFlags(CustomSaveData.EP10_FLAGS.IS_GET_SPUIT2, true);
                     EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP10_WATERPOT);
                     EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP10_SPUIT1);

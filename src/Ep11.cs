@@ -86,7 +86,7 @@ public class Ep11 : MonoBehaviour
 
         refreshStage();
 
-        AudioManager.Instance.PlayBGM("EndlessNightMare", 0.9f); // 無限の悪夢
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_ENDLESSNIGHTMARE, 0.9f); // 無限の悪夢
     }
 
     // Update is called once per frame
@@ -143,7 +143,7 @@ public class Ep11 : MonoBehaviour
 
     public void OnTouchBox_Btn(int _btnNum)
     {
-        AudioManager.Instance.PlaySE("kachi", 0f);
+        AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0f);
         // Each press advances this dial one step through kakudaiABC and wraps from the last letter
         // back to index 0; the dial starts at 0 because the array is zero-filled, so the text
         // objects should initially show the first letter.
@@ -178,7 +178,7 @@ public class Ep11 : MonoBehaviour
         DOVirtual.DelayedCall(1.0f, () => 
         {
             StartCoroutine(EscapeMain.Talk("ED1_箱あけ", () => {
-                AudioManager.Instance.PlaySE("success", 0f);
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
                 EscapeMain.ShowKakudaiImage(kakudaiBoxOpen);
             }));
         });
@@ -211,7 +211,7 @@ public class Ep11 : MonoBehaviour
         {
             StartCoroutine(EscapeMain.Talk("ED1_グリップ", () => {
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.DRIVER_GRIP], true);
-                AudioManager.Instance.PlaySE("itemGet", 0f);
+                AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0f);
                 SaveFlags(CustomSaveData.EP11_FLAGS.IS_GET_DRIVER_GRIP, true);
                 refreshStage();
             }));
@@ -253,7 +253,7 @@ public class Ep11 : MonoBehaviour
         {
             StartCoroutine(EscapeMain.Talk("ED1_ネジをつかう", () => {
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ED1_DRIVER);
-                AudioManager.Instance.PlaySE("success", 0f);
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
                 SaveFlags(CustomSaveData.EP11_FLAGS.IS_OPEN_POST, true);
                 refreshStage();
                 EscapeMain.ShowKakudaiImage(kakudaiPost_Open);
@@ -267,7 +267,7 @@ public class Ep11 : MonoBehaviour
         {
             StartCoroutine(EscapeMain.Talk("ED1_メモ", () => {
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.MEMO], true);
-                AudioManager.Instance.PlaySE("itemGet", 0f);
+                AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0f);
                 SaveFlags(CustomSaveData.EP11_FLAGS.IS_GET_MEMO, true);
                 refreshStage();
             }));
@@ -299,7 +299,7 @@ public class Ep11 : MonoBehaviour
 
     public void OnTouchDoorBtn(int _btnNum)
     {
-        AudioManager.Instance.PlaySE("kachi", 0f);
+        AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0f);
         // Same wrapping rule as the box dials, with six independent positions taken from the same
         // letter table.
         kakudaiDoorNum[_btnNum]   = ((kakudaiDoorNum[_btnNum]+1) % kakudaiABC.Length);
@@ -327,7 +327,7 @@ public class Ep11 : MonoBehaviour
         SaveFlags(CustomSaveData.EP11_FLAGS.IS_OPEN_DOOR, true);
         DOVirtual.DelayedCall(1.0f, () => 
         {
-            AudioManager.Instance.PlaySE("success", 0f);
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
             EscapeMain.closeKakudaiImage();
             StartCoroutine(EscapeMain.Talk("ED1_ドアあけ", () => {
                 MoveToNovelScene();
@@ -359,7 +359,7 @@ public class Ep11 : MonoBehaviour
         {
             StartCoroutine(EscapeMain.Talk("ED1_ドライバーの先", () => {
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.DRIVER_SAKI], true);
-                AudioManager.Instance.PlaySE("itemGet", 0f);
+                AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0f);
                 SaveFlags(CustomSaveData.EP11_FLAGS.IS_GET_DRIVER_SAKI, true);
                 refreshStage();
             }));
@@ -376,7 +376,7 @@ public class Ep11 : MonoBehaviour
 		if(EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.ED1_DRIVER_GRIP && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.ED1_DRIVER_SAKI)
 		{
             StartCoroutine(EscapeMain.Talk("ED1_ドライバー合体", () => {
-                AudioManager.Instance.PlaySE("success", 0f);
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
                 // Both parts are deleted before the finished screwdriver is added, so the
                 // inventory never holds all three.
                 SaveFlags(CustomSaveData.EP11_FLAGS.IS_GET_DRIVER, true);
@@ -390,7 +390,7 @@ public class Ep11 : MonoBehaviour
 		if(EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.ED1_DRIVER_SAKI && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.ED1_DRIVER_GRIP)
 		{
             StartCoroutine(EscapeMain.Talk("ED1_ドライバー合体", () => {
-                AudioManager.Instance.PlaySE("success", 0f);
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
                 SaveFlags(CustomSaveData.EP11_FLAGS.IS_GET_DRIVER, true);
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ED1_DRIVER_GRIP);
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ED1_DRIVER_SAKI);

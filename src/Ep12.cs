@@ -122,7 +122,7 @@ public class Ep12 : MonoBehaviour {
 
 		refreshStage();
 
-		AudioManager.Instance.PlayBGM("AliceNoThemaTrueEnd", 0.9f);
+		AudioManager.Instance.PlayBGM(AUDIO.BGM_ALICENOTHEMATRUEEND, 0.9f);
 	}
 	
 	// Update is called once per frame
@@ -178,7 +178,7 @@ public class Ep12 : MonoBehaviour {
 
 	public void OnTouchKakudaiBoxBtn(int _btnNun)
 	{
-		AudioManager.Instance.PlaySE("kachi", 0f);
+		AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0f);
 		// Each dial wheels through the nine letters of boxText, so index 8 goes back to 0;
 		// pressing a dial once from 0 shows "B" (index 1). Turning still works before the pen case
 		// is open, but no combination is ever accepted until then.
@@ -208,7 +208,7 @@ public class Ep12 : MonoBehaviour {
 		SaveFlags(CustomSaveData.EP12_FLAGS.IS_OPEN_BOX, true);
 		DOVirtual.DelayedCall(1.0f, () =>
 		{
-			AudioManager.Instance.PlaySE("success", 0);
+			AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0);
 			// Calling this again with IS_OPEN_BOX now set shows the opened box instead of the
 			// locked one.
 			OnTouchPresentBtn();
@@ -359,7 +359,7 @@ public class Ep12 : MonoBehaviour {
 			StartCoroutine(mEscapeMain.Talk("ED2_トランプ1", () =>
 			{
 				mEscapeMain.ItemGet(itemConfig[(int)itemEnum.TRUMP1]);
-				AudioManager.Instance.PlaySE("itemGet",0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET,0);
 				SaveFlags(CustomSaveData.EP12_FLAGS.IS_GET_TRUMP1, true);
 				refreshStage();
 			}));	
@@ -372,7 +372,7 @@ public class Ep12 : MonoBehaviour {
 			StartCoroutine(mEscapeMain.Talk("ED2_トランプ2", () =>
 			{
 				mEscapeMain.ItemGet(itemConfig[(int)itemEnum.TRUMP2]);
-				AudioManager.Instance.PlaySE("itemGet", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 				SaveFlags(CustomSaveData.EP12_FLAGS.IS_GET_TRUMP2, true);
 				refreshStage();
 			}));
@@ -382,7 +382,7 @@ public class Ep12 : MonoBehaviour {
 	//棚クリア
 	public void OnTouchKakudaiShelfBtn(int _btnNum)
 	{
-		AudioManager.Instance.PlaySE("kachi", 0f);
+		AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0f);
 		// Each dial wheels through the thirteen ranks of shelfText, so 12 ("K") goes back to 0
 		// ("A"); shelfText index 10 is "J" and index 0 is "A".
 		shelfNum[_btnNum] = ++shelfNum[_btnNum] % 13;
@@ -419,7 +419,7 @@ public class Ep12 : MonoBehaviour {
 			mEscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ED2_TRUMP2);
 			mEscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ED2_TRUMP3);
 			mEscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ED2_TRUMP4);
-			AudioManager.Instance.PlaySE("success",0);
+			AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS,0);
 			// With IS_OPEN_SHELF now set this shows the opened shelf.
 			OnTouchShelfBtn1();
 		});
@@ -433,7 +433,7 @@ public class Ep12 : MonoBehaviour {
 			StartCoroutine(mEscapeMain.Talk("ED2_鉛筆", () =>
 			{
 				mEscapeMain.ItemGet(itemConfig[(int)itemEnum.PEN]);
-				AudioManager.Instance.PlaySE("itemGet", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 				SaveFlags(CustomSaveData.EP12_FLAGS.IS_GET_PEN, true);
 				refreshStage();
 			}));
@@ -451,7 +451,7 @@ public class Ep12 : MonoBehaviour {
 			StartCoroutine(mEscapeMain.Talk("ED2_トランプ4", () =>
 			{
 				mEscapeMain.ItemGet(itemConfig[(int)itemEnum.TRUMP4]);
-				AudioManager.Instance.PlaySE("itemGet", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 				SaveFlags(CustomSaveData.EP12_FLAGS.IS_GET_TRUMP4, true);
 				refreshStage();
 			}));
@@ -467,7 +467,7 @@ public class Ep12 : MonoBehaviour {
 			StartCoroutine(mEscapeMain.Talk("ED2_筆箱", () =>
 			{
 				mEscapeMain.ItemGet(itemConfig[(int)itemEnum.PENCASE1]);
-				AudioManager.Instance.PlaySE("itemGet", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 				SaveFlags(CustomSaveData.EP12_FLAGS.IS_GET_PENCASE, true);
                 refreshStage();
 			}));
@@ -481,7 +481,7 @@ public class Ep12 : MonoBehaviour {
 			StartCoroutine(mEscapeMain.Talk("ED2_トランプ3", () =>
 			{
 				mEscapeMain.ItemGet(itemConfig[(int)itemEnum.TRUMP3]);
-				AudioManager.Instance.PlaySE("itemGet", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 				SaveFlags(CustomSaveData.EP12_FLAGS.IS_GET_TRUMP3, true);
 				refreshStage();
 			}));
@@ -507,7 +507,7 @@ public class Ep12 : MonoBehaviour {
 			StartCoroutine(mEscapeMain.Talk("ED2_枕", () =>
 			{
 				mEscapeMain.ItemGet(itemConfig[(int)itemEnum.MEMO1]);
-				AudioManager.Instance.PlaySE("itemGet", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 				SaveFlags(CustomSaveData.EP12_FLAGS.IS_GET_MEMO1, true);
 				refreshStage();
 			}));
@@ -532,7 +532,7 @@ public class Ep12 : MonoBehaviour {
 	//ペンケースの錠
 	public void OnTouchPencaseBtn(int _btnNum)
 	{
-        AudioManager.Instance.PlaySE("kachi", 0f);
+        AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0f);
         // Each dial wheels through 0 to 9 and shows the number as plain text; 9 goes back to 0.
         pencaseNum[_btnNum] = ++pencaseNum[_btnNum] % 10;
 
@@ -561,7 +561,7 @@ public class Ep12 : MonoBehaviour {
         SaveFlags(CustomSaveData.EP12_FLAGS.IS_OPEN_PENCASE,true);
         DOVirtual.DelayedCall(1.0f, () =>
 		{
-			AudioManager.Instance.PlaySE("success", 0);
+			AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0);
 			mEscapeMain.closeBigItem();
 			mEscapeMain.setBigItem(itemConfig[(int)itemEnum.PENCASE3]);
 		});
@@ -594,7 +594,7 @@ public class Ep12 : MonoBehaviour {
 		if(mEscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.ED2_MEMO1 && mEscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.ED2_PEN)
 		{
 			StartCoroutine(mEscapeMain.Talk("ED2_メモに鉛筆", () => {
-				AudioManager.Instance.PlaySE("success", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0);
 				mEscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ED2_MEMO1);
 				mEscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ED2_PEN);
 				mEscapeMain.ItemGet(itemConfig[(int)itemEnum.MEMO2]);

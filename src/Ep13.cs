@@ -183,7 +183,7 @@ public class Ep13 : MonoBehaviour
 		// Must run after itemConfig is set and the save data is loaded, since it reads flags and
 		// redraws items.
 		refreshStage();
-		AudioManager.Instance.PlayBGM("AliceNoThemaTrueEnd", 0.9f);//ここでBGM再生
+		AudioManager.Instance.PlayBGM(AUDIO.BGM_ALICENOTHEMATRUEEND, 0.9f);//ここでBGM再生
 	}
 	private void Update()
 	{
@@ -397,7 +397,7 @@ public class Ep13 : MonoBehaviour
         	StartCoroutine(mEscapeMain.Talk("ED3_トランプ猫",
 	        	()=>{
 					mEscapeMain.ItemGet(itemConfig[(int) itemEnum.TRUMP_CAT], true);
-					AudioManager.Instance.PlaySE("itemGet", 0);
+					AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 					SaveFlags(CustomSaveData.EP13_FLAGS.IS_GET_TRUMPCAT, true);
 					refreshStage();
         		}));
@@ -408,7 +408,7 @@ public class Ep13 : MonoBehaviour
 	}
 	// 各ボタンの入力値を設定するメソッド
 	public void OnTouchKakudai2Btn(int _btnNun) {
-		AudioManager.Instance.PlaySE("kachi", 0);
+		AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0);
 		// Each digit wheel counts 0 to 9 and wraps back to 0.
 		kakudai2num[_btnNun] = (kakudai2num[_btnNun] + 1) % 10;
 		kakudai2btn[_btnNun].GetComponent<Text>().text = kakudai2num[_btnNun].ToString();
@@ -435,7 +435,7 @@ public class Ep13 : MonoBehaviour
         DOVirtual.DelayedCall(
             1.0f,
             () => {
-				AudioManager.Instance.PlaySE("success", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0);
 				OnTouchBox();
 				mEscapeMain.textUpdate("ん？　これは......。");
 			}
@@ -450,7 +450,7 @@ public class Ep13 : MonoBehaviour
 				// shown while the next scene loads.
 				mEscapeMain.touchScreen.SetActive(true);
 				mEscapeMain.ItemGet(itemConfig[(int)itemEnum.POCKETWATCH], true);
-				AudioManager.Instance.PlaySE("itemGet", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 				DOVirtual.DelayedCall(
 						2.0f,
 						() => {
@@ -464,7 +464,7 @@ public class Ep13 : MonoBehaviour
 	// キーロック2（帽子のパズル）
 	// 各ボタンの入力値を設定するメソッド
 	public void OnTouchKakudai4Btn(int _btnNum) {
-		AudioManager.Instance.PlaySE("choice",0);
+		AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE,0);
 		// No hat lifted: pick up the tapped one and leave its slot empty. Nothing is checked on a
 		// pick-up.
 		if (kakudai4num[4] == 10) {
@@ -510,7 +510,7 @@ public class Ep13 : MonoBehaviour
             () => {
         		// The hat card is used up when the drawer opens.
         		mEscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ED3_TRUMP_HAT);
-				AudioManager.Instance.PlaySE("success", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0);
 				OnTouchShelf1();
 			}
         );
@@ -532,7 +532,7 @@ public class Ep13 : MonoBehaviour
         	StartCoroutine(mEscapeMain.Talk("ED3_トランプキング",
 	        	()=>{
 					mEscapeMain.ItemGet(itemConfig[(int) itemEnum.TRUMP_KING], true);
-					AudioManager.Instance.PlaySE("itemGet", 0);
+					AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 					SaveFlags(CustomSaveData.EP13_FLAGS.IS_GET_TRUMPKING, true);
 					refreshStage();
         		}));
@@ -546,7 +546,7 @@ public class Ep13 : MonoBehaviour
 	// キーロック3（ウサギのパズル）
 	// 各ボタンの入力値を設定するメソッド
 	public void OnTouchKakudai6Btn(int _btnNum) {
-		AudioManager.Instance.PlaySE("kachi", 0);
+		AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0);
 		// Stores the press at the current count, then counts it. Buttons must send 1 or 2, since
 		// the flash below uses _btnNum - 1.
 		kakudai6num[kakudai6num[6]] = _btnNum;
@@ -592,7 +592,7 @@ public class Ep13 : MonoBehaviour
             DOVirtual.DelayedCall(
                 1.0f,
                 () => {
-					AudioManager.Instance.PlaySE("success", 0);
+					AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0);
 					OnTouchShelf2();
 				}
             );
@@ -603,7 +603,7 @@ public class Ep13 : MonoBehaviour
         	StartCoroutine(mEscapeMain.Talk("ED3_トランプ帽子",
 	        	()=>{
 					mEscapeMain.ItemGet(itemConfig[(int) itemEnum.TRUMP_HAT], true);
-					AudioManager.Instance.PlaySE("itemGet", 0);
+					AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 					SaveFlags(CustomSaveData.EP13_FLAGS.IS_GET_TRUMPHAT, true);
 					refreshStage();
         		}));
@@ -613,7 +613,7 @@ public class Ep13 : MonoBehaviour
         }
 	}
 	public void OnTouchKakudai9Btn(int _btnNun) {
-		AudioManager.Instance.PlaySE("kachi", 0);
+		AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0);
 		// Two wheels, each counting 0 to 9 and wrapping back to 0.
 		kakudai9num[_btnNun] = (kakudai9num[_btnNun] + 1) % 10;
 		kakudai9btn[_btnNun].GetComponent<Text>().text = kakudai9num[_btnNun].ToString();
@@ -639,7 +639,7 @@ public class Ep13 : MonoBehaviour
         DOVirtual.DelayedCall(
             1.0f,
             () => {
-				AudioManager.Instance.PlaySE("success", 0);
+				AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0);
 				OnTouchShelf4();
 				mEscapeMain.textUpdate("引き出しが開いたぞ！");
 			}
@@ -650,7 +650,7 @@ public class Ep13 : MonoBehaviour
         	StartCoroutine(mEscapeMain.Talk("ED3_トランプうさぎ",
 	        	()=>{
 					mEscapeMain.ItemGet(itemConfig[(int) itemEnum.TRUMP_RABBIT], true);
-					AudioManager.Instance.PlaySE("itemGet", 0);
+					AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
 					SaveFlags(CustomSaveData.EP13_FLAGS.IS_GET_TRUMPRABBIT, true);
 					refreshStage();
         		}));

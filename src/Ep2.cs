@@ -85,7 +85,7 @@ public class Ep2 : MonoBehaviour
         // objects before the first frame.
         refreshStage();
 
-        AudioManager.Instance.PlayBGM("War_EP2",0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_WAR_EP2,0.9f);
     }
 
     // Update is called once per frame
@@ -132,7 +132,7 @@ public class Ep2 : MonoBehaviour
                     // cup on the table and the talk can be repeated.
                     if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.CUP_YOGORE]))
                     {
-                        AudioManager.Instance.PlaySE("itemGet");
+                        AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                         SaveFlags(CustomSaveData.EP2_FLAGS.IS_GET_CUP, true);
                         refreshStage();
                     }
@@ -144,7 +144,7 @@ public class Ep2 : MonoBehaviour
             //おけますか？
             StartCoroutine(EscapeMain.Talk("EP2_カップ置く", () =>
             {
-                AudioManager.Instance.PlaySE("itemGet");
+                AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.CUP);
                 // The clean cup sprite replaces the dirty one on the same image, which
                 // refreshStage had hidden since IS_GET_CUP is set.
@@ -166,7 +166,7 @@ public class Ep2 : MonoBehaviour
             {
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.ROPE]))
                 {
-                    AudioManager.Instance.PlaySE("itemGet");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                     SaveFlags(CustomSaveData.EP2_FLAGS.IS_GET_ROPE, true);
                     refreshStage();
                 }
@@ -183,7 +183,7 @@ public class Ep2 : MonoBehaviour
             {
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.BACKET]))
                 {
-                    AudioManager.Instance.PlaySE("itemGet");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                     SaveFlags(CustomSaveData.EP2_FLAGS.IS_GET_BACKET, true);
                     refreshStage();
                 }
@@ -199,7 +199,7 @@ public class Ep2 : MonoBehaviour
         {
             StartCoroutine(EscapeMain.Talk("EP2_水汲み", () =>
             {
-                AudioManager.Instance.PlaySE("success");
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ROPE_BACKET);
                 // ItemGet's result is ignored here, but the rope-bucket was just deleted, so a
                 // slot should be free.
@@ -226,7 +226,7 @@ public class Ep2 : MonoBehaviour
                 // The flag is saved before the items change, so an interruption can leave the flag
                 // set with the old items still held.
                 SaveFlags(CustomSaveData.EP2_FLAGS.IS_GET_ROPE_BACKET, true);
-                AudioManager.Instance.PlaySE("success");
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ROPE);
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.BACKET);
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.ROPE_BACKET]);
@@ -237,7 +237,7 @@ public class Ep2 : MonoBehaviour
             StartCoroutine(EscapeMain.Talk("EP2_バケツロープ", () =>
             {
                 SaveFlags(CustomSaveData.EP2_FLAGS.IS_GET_ROPE_BACKET, true);
-                AudioManager.Instance.PlaySE("success");
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.ROPE);
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.BACKET);
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.ROPE_BACKET]);
@@ -249,7 +249,7 @@ public class Ep2 : MonoBehaviour
             StartCoroutine(EscapeMain.Talk("EP2_カップ洗う", () =>
             {
                 SaveFlags(CustomSaveData.EP2_FLAGS.IS_CLEAN_CUP, true);
-                AudioManager.Instance.PlaySE("success");
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.BACKET_WATER);
                 EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.CUP_YOGORE);
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.CUP]);

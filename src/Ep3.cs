@@ -77,7 +77,7 @@ public class Ep3 : MonoBehaviour
         refreshStage();
 
 
-        AudioManager.Instance.PlayBGM("MissingFlower_EP3");
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_MISSINGFLOWER_EP3);
     }
 
     // Update is called once per frame
@@ -155,7 +155,7 @@ public class Ep3 : MonoBehaviour
             return;
 
         }
-        AudioManager.Instance.PlaySE("choice");
+        AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE);
 
         //違うものを持っていたら説明だけ。
         if (EscapeMain.getChoiceItem() != CustomSaveData.HAVE_ITEM.INK_RED && EscapeMain.getChoiceItem() != CustomSaveData.HAVE_ITEM.INK_BLACK)
@@ -196,7 +196,7 @@ public class Ep3 : MonoBehaviour
         }
         StartCoroutine(EscapeMain.Talk("EP3_最後", () =>
         {
-            AudioManager.Instance.PlaySE("success");
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
             // The shared colour of the last paint picks the ending: black leads to "3章黒", red to
             // "3章赤".
             if (roseColor[0])
@@ -221,7 +221,7 @@ public class Ep3 : MonoBehaviour
             {
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.Ink_red]))
                 {
-                    AudioManager.Instance.PlaySE("itemGet");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                     SaveFlags(CustomSaveData.EP3_FLAGS.IS_GET_INK_RED, true);
                     refreshStage();
                     EscapeMain.textUpdate("赤いペンキを手に入れた！");
@@ -238,7 +238,7 @@ public class Ep3 : MonoBehaviour
             {
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.Ink_black]))
                 {
-                    AudioManager.Instance.PlaySE("itemGet");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                     SaveFlags(CustomSaveData.EP3_FLAGS.IS_GET_INK_BLACK, true);
                     refreshStage();
                     EscapeMain.textUpdate("黒いペンキを手に入れた！");

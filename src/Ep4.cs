@@ -92,7 +92,7 @@ public class Ep4 : MonoBehaviour
 
         refreshStage();
 
-        AudioManager.Instance.PlayBGM("PlayTime_EP4");
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_PLAYTIME_EP4);
     }
 
     // Update is called once per frame
@@ -211,7 +211,7 @@ public class Ep4 : MonoBehaviour
             {
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.BALL]))
                 {
-                    AudioManager.Instance.PlaySE("itemGet");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                     SaveFlags(CustomSaveData.EP4_FLAGS.IS_GET_BALL, true);
                     refreshStage();
                 }
@@ -229,7 +229,7 @@ public class Ep4 : MonoBehaviour
             {
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.MALLET]))
                 {
-                    AudioManager.Instance.PlaySE("itemGet");
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
                     SaveFlags(CustomSaveData.EP4_FLAGS.IS_GET_MALLET, true);
                     refreshStage();
                     //受け取った後はボタンを押せないようにする。
@@ -247,7 +247,7 @@ public class Ep4 : MonoBehaviour
         {
             SaveFlagNum(_flag, 1);
             EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.FLAG1);
-            AudioManager.Instance.PlaySE("success");
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
             refreshStage();
         }
         // Separate ifs rather than else-if; this works because ItemDelete deselects the flag, so
@@ -256,21 +256,21 @@ public class Ep4 : MonoBehaviour
         {
             SaveFlagNum(_flag, 2);
             EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.FLAG2);
-            AudioManager.Instance.PlaySE("success");
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
             refreshStage();
         }
         if (EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.FLAG3)
         {
             SaveFlagNum(_flag, 3);
             EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.FLAG3);
-            AudioManager.Instance.PlaySE("success");
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
             refreshStage();
         }
         if (EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.FLAG4)
         {
             SaveFlagNum(_flag, 4);
             EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.FLAG4);
-            AudioManager.Instance.PlaySE("success");
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
             refreshStage();
         }
 
@@ -305,7 +305,7 @@ public class Ep4 : MonoBehaviour
         {
             //フラグの場所のデータを０に。
             SaveFlagNum(_flag, 0);
-            AudioManager.Instance.PlaySE("itemGet");
+            AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
             refreshStage();
         }
 

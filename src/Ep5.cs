@@ -67,7 +67,7 @@ public class Ep5 : MonoBehaviour {
 		// Runs after SetItemConfig so the scene first reflects saved flags, which hides pickups
 		// already taken in an earlier session.
 		refreshStage();
-		AudioManager.Instance.PlayBGM("Queen_EP5", 0.9f);
+		AudioManager.Instance.PlayBGM(AUDIO.BGM_QUEEN_EP5, 0.9f);
 	}
 	
 	// Update is called once per frame
@@ -126,7 +126,7 @@ public class Ep5 : MonoBehaviour {
 		StartCoroutine(EscapeMain.Talk("EP5_マグカップ", delegate ()
       		{
 				if(EscapeMain.ItemGet(itemConfig[(int)itemEnum.MUG1])){
-					AudioManager.Instance.PlaySE("itemGet");
+					AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
 					SaveFlags(CustomSaveData.EP5_FLAGS.IS_GET_MUGCUP1, true);
 					refreshStage();
 					EscapeMain.textUpdate("マグカップを手に入れた！");
@@ -141,7 +141,7 @@ public class Ep5 : MonoBehaviour {
 		StartCoroutine(EscapeMain.Talk("EP5_水差し", delegate ()
       		{
 				if(EscapeMain.ItemGet(itemConfig[(int)itemEnum.POT])){
-					AudioManager.Instance.PlaySE("itemGet");
+					AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
 					SaveFlags(CustomSaveData.EP5_FLAGS.IS_GET_POT, true);
 					refreshStage();
 					EscapeMain.textUpdate("水差しを手に入れた！\n何か液体が入ってるみたいだけど・・・。");
@@ -175,7 +175,7 @@ public class Ep5 : MonoBehaviour {
 		StartCoroutine(EscapeMain.Talk("EP5_椅子メモ", delegate ()
       		{
 				if(EscapeMain.ItemGet(itemConfig[(int)itemEnum.MEMO1])){
-					AudioManager.Instance.PlaySE("itemGet");
+					AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
 					SaveFlags(CustomSaveData.EP5_FLAGS.IS_GET_MEMO1, true);
 					refreshStage();
 					EscapeMain.textUpdate("何も書かれていないメモだ。\n破れているのが気になるな。");
@@ -190,7 +190,7 @@ public class Ep5 : MonoBehaviour {
 		StartCoroutine(EscapeMain.Talk("EP5_書類", delegate ()
       		{
 				if(EscapeMain.ItemGet(itemConfig[(int)itemEnum.MEMO2])){
-					AudioManager.Instance.PlaySE("itemGet");
+					AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET);
 					SaveFlags(CustomSaveData.EP5_FLAGS.IS_GET_MEMO2, true);
 					refreshStage();
 					EscapeMain.textUpdate("メモの切れ端だ。\n何も書かれていないね。");
@@ -203,7 +203,7 @@ public class Ep5 : MonoBehaviour {
 	/// cycles that button through states 0, 1 and 2.
 	/// </summary>
 	public void OnTouchKakudaiButton(int _btnNum){
-		AudioManager.Instance.PlaySE("kachi");
+		AudioManager.Instance.PlaySE(AUDIO.SE_KACHI);
 		// Wraps around: pressing a button in state 2 gives (2+1)%3 = 0, which shows the first
 		// sprite again.
 		btnNum[_btnNum] = (btnNum[_btnNum] + 1) % 3;
@@ -239,7 +239,7 @@ public class Ep5 : MonoBehaviour {
 			DOVirtual.DelayedCall(1.0f, delegate {
 				StartCoroutine(EscapeMain.Talk("EP5_箱開け", delegate ()
 				{
-				    AudioManager.Instance.PlaySE("success");
+				    AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
 					SaveFlags(CustomSaveData.EP5_FLAGS.IS_OPEN_BOX, true);
 					BoxOpen();
 					EscapeMain.textUpdate("！！？？\n小鳥が！！");
@@ -270,7 +270,7 @@ public class Ep5 : MonoBehaviour {
 		if(EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.EP5_MEMO1 && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.EP5_MEMO2){
 			StartCoroutine(EscapeMain.Talk("EP5_メモ合わせ", delegate ()
       		{
-				AudioManager.Instance.PlaySE("success");
+				AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
 				// Both source items are removed before the result is added, so the result goes
 				// into a freed slot.
 				EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP5_MEMO1);
@@ -282,7 +282,7 @@ public class Ep5 : MonoBehaviour {
 		if(EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.EP5_MEMO2 && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.EP5_MEMO1){
 			StartCoroutine(EscapeMain.Talk("EP5_メモ合わせ", delegate ()
       		{
-				AudioManager.Instance.PlaySE("success");
+				AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
 				EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP5_MEMO1);
 				EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP5_MEMO2);
 				SaveFlags(CustomSaveData.EP5_FLAGS.IS_GET_MEMO3, true);
@@ -292,7 +292,7 @@ public class Ep5 : MonoBehaviour {
 		if(EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.EP5_MEMO3 && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.EP5_MUG2){
 			StartCoroutine(EscapeMain.Talk("EP5_マグカップにメモ", delegate ()
       		{
-				AudioManager.Instance.PlaySE("success");
+				AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
 				EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP5_MEMO3);
 				EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP5_MUG2);
 				SaveFlags(CustomSaveData.EP5_FLAGS.IS_GET_MEMO4, true);
@@ -302,7 +302,7 @@ public class Ep5 : MonoBehaviour {
 		if(EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.EP5_MUG2 && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.EP5_MEMO3){
 			StartCoroutine(EscapeMain.Talk("EP5_マグカップにメモ", delegate ()
       		{
-				AudioManager.Instance.PlaySE("success");
+				AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
 				EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP5_MEMO3);
 				EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP5_MUG2);
 				SaveFlags(CustomSaveData.EP5_FLAGS.IS_GET_MEMO4, true);
@@ -313,7 +313,7 @@ public class Ep5 : MonoBehaviour {
 			|| (EscapeMain.showBigItem.itemEnum == CustomSaveData.HAVE_ITEM.EP5_POT && EscapeMain.getChoiceItem() == CustomSaveData.HAVE_ITEM.EP5_MUG1)){
 			StartCoroutine(EscapeMain.Talk("EP5_マグカップに水", delegate ()
       		{
-				AudioManager.Instance.PlaySE("success");
+				AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS);
 				EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP5_MUG1);
 				EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.EP5_POT);
 				SaveFlags(CustomSaveData.EP5_FLAGS.IS_GET_MUGCUP2, true);

@@ -51,7 +51,7 @@ public class Ep6 : MonoBehaviour {
 		saveObject = saveManager.GetSaveData();
 		EscapeMain.SetItemConfig(itemConfig);
 		refreshStage();
-		AudioManager.Instance.PlayBGM("CloseDoor_EP1", 0.9f);
+		AudioManager.Instance.PlayBGM(AUDIO.BGM_CLOSEDOOR_EP1, 0.9f);
 	}
 	
 	// Update is called once per frame

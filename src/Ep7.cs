@@ -105,7 +105,7 @@ public class Ep7 : MonoBehaviour
         //フラグで初期化
         refreshStage();
 
-        AudioManager.Instance.PlayBGM("War_EP2", 0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_WAR_EP2, 0.9f);
     }
     private void Update()
     {
@@ -230,7 +230,7 @@ public class Ep7 : MonoBehaviour
             refreshStage();
         }
 
-        AudioManager.Instance.PlaySE("itemGet",0);
+        AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET,0);
 
         switch (_cupNum) {
             case 1:
@@ -325,7 +325,7 @@ public class Ep7 : MonoBehaviour
                 //アイテムに取得しているか
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.SCONE], true))
                 {
-                    AudioManager.Instance.PlaySE("itemGet", 0);
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
                     SaveFlags(CustomSaveData.EP7_FLAGS.IS_GET_SCONE, true);
                     //フラグ状況によりステージを入れ替える
                     refreshStage();
@@ -352,7 +352,7 @@ public class Ep7 : MonoBehaviour
                 //アイテムに取得しているか
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.KNIFE],true))
                 {
-                    AudioManager.Instance.PlaySE("itemGet", 0);
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
                     SaveFlags(CustomSaveData.EP7_FLAGS.IS_GET_KNIFE, true);
                     //フラグ状況によりステージを入れ替える
                     refreshStage();
@@ -390,7 +390,7 @@ public class Ep7 : MonoBehaviour
                 //アイテムに取得しているか
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.MEMO], true))
                 {
-                    AudioManager.Instance.PlaySE("itemGet", 0);
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
                     SaveFlags(CustomSaveData.EP7_FLAGS.IS_GET_MEMO, true);
                     //フラグ状況によりステージを入れ替える
                     refreshStage();
@@ -412,7 +412,7 @@ public class Ep7 : MonoBehaviour
                     //アイテムに取得しているか
                     if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.MEMO], true))
                     {
-                        AudioManager.Instance.PlaySE("itemGet", 0);
+                        AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
                         SaveFlags(CustomSaveData.EP7_FLAGS.IS_GET_MEMO, true);
                     //フラグ状況によりステージを入れ替える
                     refreshStage();
@@ -474,7 +474,7 @@ public class Ep7 : MonoBehaviour
     //本棚ナンバー
     public void OnTouchShelfButton(int _btnNum)
     {
-        AudioManager.Instance.PlaySE("kachi",0);
+        AudioManager.Instance.PlaySE(AUDIO.SE_KACHI,0);
         // Each tap cycles a single digit from 0 to 9 and wraps, so 9 goes to 0. _btnNum must be 0
         // to 3, since it indexes both the four-digit code and ShelfButton.
         shelfNum[_btnNum] = (shelfNum[_btnNum] + 1) % 10;
@@ -509,7 +509,7 @@ public class Ep7 : MonoBehaviour
             DOVirtual.DelayedCall(1f, () =>
             {
                 OnTouchShelf();
-                AudioManager.Instance.PlaySE("success",0);
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS,0);
                 EscapeMain.textUpdate("引き出しがあいたぞ！");
             });
         }
@@ -525,7 +525,7 @@ public class Ep7 : MonoBehaviour
                 //アイテムに取得しているか
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.BONDO],true))
                 {
-                    AudioManager.Instance.PlaySE("itemGet", 0);
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0);
                     SaveFlags(CustomSaveData.EP7_FLAGS.IS_GET_BONDO, true);
                     //フラグ状況によりステージを入れ替える
                     refreshStage();
@@ -568,7 +568,7 @@ public class Ep7 : MonoBehaviour
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.CUP], true);
 
                 //SEを再生
-                AudioManager.Instance.PlaySE("success",0);
+                AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS,0);
 
                 SaveFlags(CustomSaveData.EP7_FLAGS.IS_GET_CUP, true);
                 EscapeMain.textUpdate("ティーカップが直せたよ！");

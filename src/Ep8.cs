@@ -73,7 +73,7 @@ public class Ep8 : MonoBehaviour
 
         refreshStage();
 
-        AudioManager.Instance.PlayBGM("MissingFlower_EP3", 0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_MISSINGFLOWER_EP3, 0.9f);
     }
 
     // Update is called once per frame
@@ -279,7 +279,7 @@ public class Ep8 : MonoBehaviour
     /// </summary>
     void JudgeRose()
     {
-        AudioManager.Instance.PlaySE("choice", 0f);
+        AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE, 0f);
         for (int i = 0; i < 16; ++i)
         {
             if (leftRoseColor[i / 4, i % 4] != leftRoseColor[0, 0])
@@ -302,7 +302,7 @@ public class Ep8 : MonoBehaviour
             leftRose[i].GetComponent<Button>().enabled = false;
             rightRose[i].GetComponent<Button>().enabled = false;
         }
-        AudioManager.Instance.PlaySE("success", 0f);
+        AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
 
         // One second pause lets the success sound play before the closing talk, which then moves
         // to the novel scene.
@@ -325,7 +325,7 @@ public class Ep8 : MonoBehaviour
             {
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.REDINK]))
                 {
-                    AudioManager.Instance.PlaySE("itemGet", 0f);
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0f);
                     SaveFlags(CustomSaveData.EP8_FLAGS.IS_GET_INK_RED, true);
                     refreshStage();
                     EscapeMain.textUpdate("変な色のペンキを手に入れた！");

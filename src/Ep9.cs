@@ -83,7 +83,7 @@ public class Ep9 : MonoBehaviour
 
         refreshStage();
 
-        AudioManager.Instance.PlayBGM("PlayTime_EP4", 0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_PLAYTIME_EP4, 0.9f);
     }
 
     // Update is called once per frame
@@ -246,7 +246,7 @@ public class Ep9 : MonoBehaviour
             {
                 if (EscapeMain.ItemGet(itemConfig[(int)itemEnum.MALLET]))
                 {
-                    AudioManager.Instance.PlaySE("itemGet", 0f);
+                    AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0f);
                     SaveFlags(CustomSaveData.EP9_FLAGS.IS_GET_MALLET, true);
                     refreshStage();
                 }
@@ -262,7 +262,7 @@ public class Ep9 : MonoBehaviour
             {
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.PLUSSTICK]);
                 EscapeMain.ItemGet(itemConfig[(int)itemEnum.MINUSSTICK]);
-                AudioManager.Instance.PlaySE("itemGet", 0f);
+                AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0f);
                 SaveFlags(CustomSaveData.EP9_FLAGS.IS_GET_PULUSSTICK,true);
                 SaveFlags(CustomSaveData.EP9_FLAGS.IS_GET_MINUSSTICK, true);
                 refreshStage();
@@ -282,7 +282,7 @@ public class Ep9 : MonoBehaviour
         {
             SaveFlagNum(_flag,1);
             EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.FLAG1);
-            AudioManager.Instance.PlaySE("success", 0f);
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
             refreshStage();
             EscapeMain.textUpdate("1番の旗を置いてみよう。");
         }
@@ -290,7 +290,7 @@ public class Ep9 : MonoBehaviour
         {
             SaveFlagNum(_flag,2);
             EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.FLAG2);
-            AudioManager.Instance.PlaySE("success", 0f);
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
             refreshStage();
             EscapeMain.textUpdate("2番の旗を置いてみよう。");
         }
@@ -298,7 +298,7 @@ public class Ep9 : MonoBehaviour
         {
             SaveFlagNum(_flag,3);
             EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.FLAG3);
-            AudioManager.Instance.PlaySE("success", 0f);
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
             refreshStage();
             EscapeMain.textUpdate("3番の旗を置いてみよう。");
         }
@@ -306,7 +306,7 @@ public class Ep9 : MonoBehaviour
         {
             SaveFlagNum(_flag,4);
             EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.FLAG4);
-            AudioManager.Instance.PlaySE("success", 0f);
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
             refreshStage();
             EscapeMain.textUpdate("4番の旗を置いてみよう。");
         }
@@ -320,7 +320,7 @@ public class Ep9 : MonoBehaviour
         {
             SaveFlagNum(_flag, 5);
             EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.PLUSSTICK);
-            AudioManager.Instance.PlaySE("success", 0f);
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
             refreshStage();
             EscapeMain.textUpdate("プラスの棒を置いてみよう。");
         }
@@ -328,7 +328,7 @@ public class Ep9 : MonoBehaviour
         {
             SaveFlagNum(_flag, 6);
             EscapeMain.ItemDelete(CustomSaveData.HAVE_ITEM.MINUSSTICK);
-            AudioManager.Instance.PlaySE("success", 0f);
+            AudioManager.Instance.PlaySE(AUDIO.SE_SUCCESS, 0f);
             refreshStage();
             EscapeMain.textUpdate("マイナスの棒を置いてみよう。");
         }
@@ -367,7 +367,7 @@ public class Ep9 : MonoBehaviour
         if (EscapeMain.ItemGet(itemconf))
         {
             SaveFlagNum(_flag, 0);
-            AudioManager.Instance.PlaySE("itemGet", 0f);
+            AudioManager.Instance.PlaySE(AUDIO.SE_ITEMGET, 0f);
             refreshStage();
         }
     }

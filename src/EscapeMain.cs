@@ -219,13 +219,13 @@ public class EscapeMain : MonoBehaviour
         if (itemBtn[_i].transform.Find("Image-Select").gameObject.activeSelf)
         {
             setBigItem(getItemConfig(haveItem[_i]));
-            AudioManager.Instance.PlaySE("choice");
+            AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE);
         }
         //選ばれていないアイテムの場合
         else
         {
             itemBtn[_i].transform.Find("Image-Select").gameObject.SetActive(true);
-            AudioManager.Instance.PlaySE("choice");
+            AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE);
             textUpdate(getItemConfig(haveItem[_i]).itemComment);
             // Only one slot stays selected; getChoiceItem relies on this and returns the first
             // selected slot.
@@ -374,7 +374,7 @@ public class EscapeMain : MonoBehaviour
     }
     public void closeBigItem()
     {
-        AudioManager.Instance.PlaySE("choice");
+        AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE);
         bigItemPanel.SetActive(false);
         textUpdate("隅々まで探してみよう。");
     }
@@ -481,7 +481,7 @@ public class EscapeMain : MonoBehaviour
         tempKakudaiImage.transform.SetParent(tempKakudaiImageParent, false);
         tempKakudaiImage.SetActive(false);
         kakudaiPanel.SetActive(false);
-        AudioManager.Instance.PlaySE("choice");
+        AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE);
     }
 
     public void SaveHaveItem()

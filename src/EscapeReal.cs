@@ -204,13 +204,13 @@ public class EscapeReal : MonoBehaviour
         if (itemBtn[_i].transform.Find("Image-Select").gameObject.activeSelf)
         {
             setBigItem(getItemConfig(haveItem[_i]));
-            AudioManager.Instance.PlaySE("choice");
+            AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE);
         }
         //選ばれていないアイテムの場合
         else
         {
             itemBtn[_i].transform.Find("Image-Select").gameObject.SetActive(true);
-            AudioManager.Instance.PlaySE("choice");
+            AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE);
             textUpdate(getItemConfig(haveItem[_i]).itemComment);
             // Deselects the other slots so getChoiceItem finds a single choice.
             foreach (GameObject item in itemBtn)
@@ -322,7 +322,7 @@ public class EscapeReal : MonoBehaviour
             tempBigItemImage.SetActive(false);
         }
         bigItemPanel.SetActive(false);
-        AudioManager.Instance.PlaySE("choice");
+        AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE);
         textUpdate("隅々まで探してみよう。");
     }
     //持っているアイテムの見た目を更新
@@ -411,7 +411,7 @@ public class EscapeReal : MonoBehaviour
         tempKakudaiImage.transform.SetParent(tempKakudaiImageParent, false);
         tempKakudaiImage.SetActive(false);
         kakudaiPanel.SetActive(false);
-        AudioManager.Instance.PlaySE("choice");
+        AudioManager.Instance.PlaySE(AUDIO.SE_CHOICE);
     }
 
     public void SaveHaveItem()

@@ -92,7 +92,7 @@ public class Title : UtageUguiTitle
 
         gameManager.StartCoroutine(ViewMenu());
 
-        AudioManager.Instance.PlayBGM("AliceNoThema", 0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_ALICENOTHEMA, 0.9f);
 
         // 初回起動時はデータ初期化する。
         SaveManager sm = SaveManager.Instance;
