@@ -138,13 +138,13 @@ public class EscapeMain : MonoBehaviour
         }
         // The right limit is the negative of the image width minus the 640-wide view; for example
         // a 1920 image gives -1280.
-        var  BackGroundEndPoint = (backGroundImage.GetComponent<RectTransform>().sizeDelta.x - 640.0f) * -1;
+        var backGroundEndPoint = (backGroundImage.GetComponent<RectTransform>().sizeDelta.x - 640.0f) * -1;
         // Both checks run every frame even with no button held, so the buttons stay in step with
         // the position.
-        if (backGroundPanel.transform.localPosition.x <= BackGroundEndPoint)
+        if (backGroundPanel.transform.localPosition.x <= backGroundEndPoint)
         {
             rightBtn.SetActive(false);
-            backGroundPanel.transform.localPosition = new Vector3(BackGroundEndPoint, 0, 0);
+            backGroundPanel.transform.localPosition = new Vector3(backGroundEndPoint, 0, 0);
             onTouchEnd_RightBtn();
         }
         else
@@ -246,9 +246,9 @@ public class EscapeMain : MonoBehaviour
     {
         for (int i = 0;i< 6; i++)
         {
-            GameObject _flag = itemBtn[i].transform.Find("Image-Item").gameObject;
+            GameObject _itemImage = itemBtn[i].transform.Find("Image-Item").gameObject;
             //取れるか比較
-            if(!_flag.activeSelf)
+            if(!_itemImage.activeSelf)
             {
                 //固有ナンバーと見比べ
                 haveItem[i] = _item.itemEnum;
@@ -296,13 +296,13 @@ public class EscapeMain : MonoBehaviour
     /// </summary>
     public bool SearchItem(CustomSaveData.HAVE_ITEM _item1, CustomSaveData.HAVE_ITEM _item2)
     {
-        bool _flag = false;
+        bool _found1 = false;
         bool _found2 = false;
         for (int i = 0; i < 6; i++)
         {
-            if (haveItem[i] == _item1 && _flag == false)
+            if (haveItem[i] == _item1 && _found1 == false)
             {
-                _flag = true;
+                _found1 = true;
                 continue;
             }
             else if (haveItem[i] == _item2)
@@ -310,7 +310,7 @@ public class EscapeMain : MonoBehaviour
                 _found2 = true;
             }
         }
-        return _flag && _found2;
+        return _found1 && _found2;
     }
 
 
@@ -355,12 +355,12 @@ public class EscapeMain : MonoBehaviour
         {
             foreach(var obj in _item.list)
             {
-                GameObject Abun = new GameObject("ITEMSABUN");
-                Abun.AddComponent<Image>().sprite = obj;
-                Abun.transform.SetParent(bigItemImage.transform);
+                GameObject sabun = new GameObject("ITEMSABUN");
+                sabun.AddComponent<Image>().sprite = obj;
+                sabun.transform.SetParent(bigItemImage.transform);
                 // Overlays are scaled by 5 and centred on the enlarged image.
-                Abun.transform.localScale = new Vector3(5f, 5f);
-                Abun.transform.localPosition = new Vector3(0, 0);
+                sabun.transform.localScale = new Vector3(5f, 5f);
+                sabun.transform.localPosition = new Vector3(0, 0);
             }
         }
     }
@@ -403,24 +403,24 @@ public class EscapeMain : MonoBehaviour
                 itemBtn[i].transform.Find("Image-Item").gameObject.SetActive(true);
                 // Overlays on the slot image are rebuilt from the matching config each time the
                 // slots are redrawn.
-                foreach(var Item in itemConfig)
+                foreach(var item in itemConfig)
                 {
-                    if(haveItem[i] == Item.itemEnum)
+                    if(haveItem[i] == item.itemEnum)
                     {
                         foreach (Transform child in itemBtn[i].transform.Find("Image-Item").gameObject.transform)
                         {
                             Destroy(child.gameObject);
                             Debug.Log("にゃー");
                         }
-                        if (Item.list.Count != 0)
+                        if (item.list.Count != 0)
                         {
-                            foreach (var obj in Item.list)
+                            foreach (var obj in item.list)
                             {
-                                GameObject Abun = new GameObject("ITEMSABUN");
-                                Abun.transform.SetParent(itemBtn[i].transform.Find("Image-Item").gameObject.transform);
-                                Abun.AddComponent<Image>().sprite = obj;
-                                Abun.transform.localScale = new Vector3(5f, 5f);
-                                Abun.transform.localPosition = new Vector3(0, 0);
+                                GameObject sabun = new GameObject("ITEMSABUN");
+                                sabun.transform.SetParent(itemBtn[i].transform.Find("Image-Item").gameObject.transform);
+                                sabun.AddComponent<Image>().sprite = obj;
+                                sabun.transform.localScale = new Vector3(5f, 5f);
+                                sabun.transform.localPosition = new Vector3(0, 0);
                             }
                         }
                     }

@@ -231,9 +231,9 @@ public class EscapeReal : MonoBehaviour
 
         for (int i = 0; i < 6; i++)
         {
-            GameObject _flag = itemBtn[i].transform.Find("Image-Item").gameObject;
+            GameObject _itemImage = itemBtn[i].transform.Find("Image-Item").gameObject;
             //取れるか比較
-            if (!_flag.activeSelf)
+            if (!_itemImage.activeSelf)
             {
                 //固有ナンバーと見比べ
                 haveItem[i] = _item.itemEnum;
@@ -371,13 +371,13 @@ public class EscapeReal : MonoBehaviour
     /// </summary>
     public bool SearchItem(CustomSaveData.HAVE_ITEM _item1, CustomSaveData.HAVE_ITEM _item2)
     {
-        bool _flag = false;
+        bool _found1 = false;
         bool _found2 = false;
         for (int i = 0; i < 6; i++)
         {
-            if (haveItem[i] == _item1 && _flag == false)
+            if (haveItem[i] == _item1 && _found1 == false)
             {
-                _flag = true;
+                _found1 = true;
                 continue;
             }
             else if (haveItem[i] == _item2)
@@ -385,7 +385,7 @@ public class EscapeReal : MonoBehaviour
                 _found2 = true;
             }
         }
-        return _flag && _found2;
+        return _found1 && _found2;
     }
 
     /// <summary>
