@@ -260,7 +260,7 @@ public class GameScene : MonoBehaviour
 	}
 
 	// 広告表示
-	public void ShowRewardVideo(string _str)
+	public void ShowRewardVideo(string labelName)
 	{
 		//セーブ呼出
 		CustomSaveData save = SaveManager.Instance.GetSaveData();
@@ -270,14 +270,14 @@ public class GameScene : MonoBehaviour
 		{
 			SystemUi.GetInstance().OpenDialog2Button("ヒントを表示しますか？\n広告は表示されません。",
 				"No", "Yes",
-				(UnityAction)delegate ()
+				delegate ()
 				{
 					return;
 				},
-				(UnityAction)delegate ()
+				delegate ()
 				{
 					// 文字列保存
-					this.hintString = _str;
+					this.hintString = labelName;
 					ShowHint();
 				}
 			);
@@ -287,16 +287,16 @@ public class GameScene : MonoBehaviour
 			Debug.Log("ShowRewardVideo1");
 			SystemUi.GetInstance().OpenDialog2Button("動画広告を見てヒントを表示しますか？",
 				"No", "Yes",
-				(UnityAction)delegate ()
+				delegate ()
 				{
 					return;
 				},
-				(UnityAction)delegate ()
+				delegate ()
 				{
 					Debug.Log("ShowRewardVideo2");
 
 					// 文字列保存
-					this.hintString = _str;
+					this.hintString = labelName;
 
 					// リワード系メソッド追加
 					adsManager.RewardedFunction = CheckReward;
@@ -311,17 +311,17 @@ public class GameScene : MonoBehaviour
 	}
 
 	// 広告表示
-	public void ShowRewardVideo(string _str, bool video)
+	public void ShowRewardVideo(string labelName, bool video)
 	{
 		if (video == false)
 		{
 			// 文字列保存
-			this.hintString = _str;
+			this.hintString = labelName;
 			ShowHint();
 		}
 		else
 		{
-			ShowRewardVideo(_str);
+			ShowRewardVideo(labelName);
 		}
 	}
 
@@ -352,7 +352,7 @@ public class GameScene : MonoBehaviour
 
 			SystemUi.GetInstance().OpenDialog1Button("広告が再生できませんでした。",
 			"OK",
-			(UnityAction)delegate ()
+			delegate ()
 			{
 				return;
 			}
