@@ -110,7 +110,7 @@ public class UtageResieveMessage : MonoBehaviour
 
             adsManager.SetNativeAdView(false);
 
-            StartCoroutine(JumbLabel(label));
+            StartCoroutine(JumpLabel(label));
         };
         nextButton.onClick.RemoveAllListeners();
         nextButton.onClick.AddListener(nextOnClick);
@@ -123,7 +123,7 @@ public class UtageResieveMessage : MonoBehaviour
     }
 
     // フェードしてから指定ラべルへ飛ぶ
-    private IEnumerator JumbLabel(string label)
+    private IEnumerator JumpLabel(string label)
     {
         yield return fadeScreen.FadeOut(1);
         advEngine.JumpScenario(label);
