@@ -418,17 +418,15 @@ public class Ep0 : MonoBehaviour
     {
         // This value is always replaced because the chain ends in an else branch.
         string hintString = "test";
-        // These are raw indices into ep0_flags and must stay aligned with the
-        // CustomSaveData.EP0_FLAGS order.
-        if (!saveObject.ep0_flags[0] || !saveObject.ep0_flags[2] || !saveObject.ep0_flags[1])
+        if (!saveObject.ep0_flags[(int)CustomSaveData.EP0_FLAGS.IS_GET_CANDLE] || !saveObject.ep0_flags[(int)CustomSaveData.EP0_FLAGS.IS_GET_MATCH] || !saveObject.ep0_flags[(int)CustomSaveData.EP0_FLAGS.IS_GET_MATCHBOX])
         {
             hintString = "プロローグヒント1";
         }
-        else if (!saveObject.ep0_flags[4])
+        else if (!saveObject.ep0_flags[(int)CustomSaveData.EP0_FLAGS.IS_SET_CANDLE])
         {
             hintString = "プロローグヒント3";
         }
-        else if (!saveObject.ep0_flags[3])
+        else if (!saveObject.ep0_flags[(int)CustomSaveData.EP0_FLAGS.IS_GET_MATCH_BARN])
         {
             hintString = "プロローグヒント2";
         }
