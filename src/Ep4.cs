@@ -183,12 +183,12 @@ public class Ep4 : MonoBehaviour
         }
 
         //画像の旗の順序に合ってかクリア
-        int[] correctFlagNum = { 4, 2, 1, 3 };
+        int[] answer = { 4, 2, 1, 3 };
         // The win check reads slots 0 to 3 and compares them to the numbers, so slot 0 must hold
         // flag 4.
-        for (int i = 0; i < correctFlagNum.Length; i++)
+        for (int i = 0; i < answer.Length; i++)
         {
-            if (correctFlagNum[i] != GetFlagNum(i))
+            if (answer[i] != GetFlagNum(i))
             {
                 return;
             }
