@@ -222,9 +222,9 @@ public class Ep5 : MonoBehaviour {
 		if(GetFlags(CustomSaveData.EP5_FLAGS.IS_GET_MEMO4)){
 			// The box opens when button 0 shows state 0, button 1 shows state 1 and button 2 shows
 			// state 2. From a fresh start that takes 0, 1 and 2 presses respectively.
-			int[] ans = new int[3]{0, 1, 2};
-			for (int i = 0; i < ans.Length; i++){
-				if(ans[i] != btnNum[i])
+			int[] answer = new int[3]{0, 1, 2};
+			for (int i = 0; i < answer.Length; i++){
+				if(answer[i] != btnNum[i])
 				{
 					return;
 				}
