@@ -82,7 +82,7 @@ public class Ep7 : MonoBehaviour
     public Sprite TitleSprite;
 
     //アイテム配列作成
-    public EscapeMain.ItemConfig[] itemConfig = new EscapeMain.ItemConfig[6];
+    public EscapeMain.ItemConfig[] itemConfig = new EscapeMain.ItemConfig[(int)itemEnum.END];
 
     private void Start()
     {
