@@ -42,7 +42,7 @@ public class Ep8 : MonoBehaviour
     /// Sized 2 to match itemEnum BLACKINK and REDINK; only the REDINK slot is filled, so the
     /// BLACKINK slot is left null.
     /// </summary>
-    public EscapeMain.ItemConfig[] itemConfig = new EscapeMain.ItemConfig[2];
+    public EscapeMain.ItemConfig[] itemConfig = new EscapeMain.ItemConfig[(int)itemEnum.END];
 
     public string NextNovelTitle;
 
