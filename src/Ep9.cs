@@ -45,7 +45,7 @@ public class Ep9 : MonoBehaviour
     /// <summary>
     /// Eight slots, one per itemEnum value before END.
     /// </summary>
-    public EscapeMain.ItemConfig[] itemConfig = new EscapeMain.ItemConfig[8];
+    public EscapeMain.ItemConfig[] itemConfig = new EscapeMain.ItemConfig[(int)itemEnum.END];
 
     public string NextNovelTitle;
 
@@ -184,9 +184,9 @@ public class Ep9 : MonoBehaviour
             getFlagSelecter(_flag);
         }
         // Winning layout, e.g. slot 0 must hold flag 4 and slot 2 must hold flag 1.
-        int[] clearFlag = new int[4] { 4, 3, 1, 2 };
-        for (int i = 0; i < clearFlag.Length; i++) {
-            if (clearFlag[i] != GetFlagNum(i))
+        int[] answer = new int[4] { 4, 3, 1, 2 };
+        for (int i = 0; i < answer.Length; i++) {
+            if (answer[i] != GetFlagNum(i))
             {
                 return;
             }
@@ -219,10 +219,10 @@ public class Ep9 : MonoBehaviour
         {
             getFlagSelecter(_flag);
         }
-        int[] clearFlag = new int[4] { 4, 3, 1, 2 };
-        for (int i = 0; i < clearFlag.Length; i++)
+        int[] answer = new int[4] { 4, 3, 1, 2 };
+        for (int i = 0; i < answer.Length; i++)
         {
-            if (clearFlag[i] != GetFlagNum(i))
+            if (answer[i] != GetFlagNum(i))
             {
                 return;
             }
