@@ -332,14 +332,14 @@ public class Ep10 : MonoBehaviour {
         }
     }
 
-    public void OnTouchKakudaiBoxBtn(int _btnNun)
+    public void OnTouchKakudaiBoxBtn(int _btnNum)
     {
         AudioManager.Instance.PlaySE(AUDIO.SE_KACHI);
         // Each dial cycles through the 16 letters of boxText; tapping a dial holding 15 ("P")
         // wraps it back to 0 ("A"). The index must stay in 0..15 because boxText is indexed with
         // it directly.
-        boxNum[_btnNun] = (boxNum[_btnNun] + 1) % 16;
-        kakudaiBoxText[_btnNun].GetComponent<Text>().text = boxText[boxNum[_btnNun]];
+        boxNum[_btnNum] = (boxNum[_btnNum] + 1) % 16;
+        kakudaiBoxText[_btnNum].GetComponent<Text>().text = boxText[boxNum[_btnNum]];
 
         // The dials can be turned at any time, but the box only opens after the cleaned clock
         // (CLOCK2) has been obtained, so matching the code early does nothing.
@@ -350,11 +350,11 @@ public class Ep10 : MonoBehaviour {
 
         // The target dial positions, read through boxText: 3, 14, 11, 11 give "D", "O", "L", "L".
         // All four dials must match at the moment of the tap.
-        int[] complete = new int[] { 3, 14, 11, 11 };
+        int[] answer = new int[] { 3, 14, 11, 11 };
 
-        for (int i = 0; i < complete.Length; i++)
+        for (int i = 0; i < answer.Length; i++)
         {
-            if (complete[i] != boxNum[i])
+            if (answer[i] != boxNum[i])
             {
                 return;
             }
