@@ -45,7 +45,7 @@ public class Ep11 : MonoBehaviour
     public Sprite Item_Driver;
     public Sprite Item_Memo;
 
-    public EscapeMain.ItemConfig[] itemConfig = new EscapeMain.ItemConfig[4];
+    public EscapeMain.ItemConfig[] itemConfig = new EscapeMain.ItemConfig[(int)itemEnum.END];
     /// <summary>
     /// The order must match the itemConfig slots set in Start, because the values are used as
     /// indices into that array.
@@ -78,10 +78,10 @@ public class Ep11 : MonoBehaviour
         saveManager = SaveManager.Instance;
         saveObject  = saveManager.GetSaveData();
 
-		itemConfig[0] = new EscapeMain.ItemConfig(Item_DriverGrip, "ドライバーの持ち手だ。", CustomSaveData.HAVE_ITEM.ED1_DRIVER_GRIP);
-		itemConfig[1] = new EscapeMain.ItemConfig(Item_DriverSaki, "ドライバーの先だね。\nこれだけじゃ使えないや。", CustomSaveData.HAVE_ITEM.ED1_DRIVER_SAKI);
-		itemConfig[2] = new EscapeMain.ItemConfig(Item_Driver, "ドライバーだ。\nこれなら使えるね。", CustomSaveData.HAVE_ITEM.ED1_DRIVER);
-		itemConfig[3] = new EscapeMain.ItemConfig(Item_Memo, "メモだ。\n何か書いてあるね。", CustomSaveData.HAVE_ITEM.ED1_MEMO);
+		itemConfig[(int)itemEnum.DRIVER_GRIP] = new EscapeMain.ItemConfig(Item_DriverGrip, "ドライバーの持ち手だ。", CustomSaveData.HAVE_ITEM.ED1_DRIVER_GRIP);
+		itemConfig[(int)itemEnum.DRIVER_SAKI] = new EscapeMain.ItemConfig(Item_DriverSaki, "ドライバーの先だね。\nこれだけじゃ使えないや。", CustomSaveData.HAVE_ITEM.ED1_DRIVER_SAKI);
+		itemConfig[(int)itemEnum.DRIVER] = new EscapeMain.ItemConfig(Item_Driver, "ドライバーだ。\nこれなら使えるね。", CustomSaveData.HAVE_ITEM.ED1_DRIVER);
+		itemConfig[(int)itemEnum.MEMO] = new EscapeMain.ItemConfig(Item_Memo, "メモだ。\n何か書いてあるね。", CustomSaveData.HAVE_ITEM.ED1_MEMO);
         EscapeMain.SetItemConfig(itemConfig);
 
         refreshStage();
@@ -157,11 +157,11 @@ public class Ep11 : MonoBehaviour
 
         // Target positions are indices into kakudaiABC, one per dial in button order; they must
         // stay below kakudaiABC.Length or the box can never open.
-        int[] ABCABC = {1,3,4};
+        int[] answer = {1,3,4};
 
         for (int i = 0; i < 3; i++)
         {
-            if (ABCABC[i] != kakudaiBoxNum[i])
+            if (answer[i] != kakudaiBoxNum[i])
             {
                 return;
             }
@@ -310,10 +310,10 @@ public class Ep11 : MonoBehaviour
             return;
 
         // Six target indices into kakudaiABC, in the order of kakudaiDoor_Btn and kakudaiDoorText.
-        int[] ABCABC = {9,0,1,1,3,10};
+        int[] answer = {9,0,1,1,3,10};
         for(int i=0;i<6;i++)
         {
-            if(ABCABC[i] != kakudaiDoorNum[i])
+            if(answer[i] != kakudaiDoorNum[i])
             {
                 return;
             }
