@@ -76,7 +76,7 @@ public class Ep12 : MonoBehaviour {
 	private string[] shelfText = new string[13] { "A", "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K" };
 	private int[] pencaseNum = new int[4];
 
-	public EscapeReal.ItemConfig[] itemConfig = new EscapeReal.ItemConfig[10];
+	public EscapeReal.ItemConfig[] itemConfig = new EscapeReal.ItemConfig[(int)itemEnum.END];
 
 	private int katenCount = 5;
 
@@ -176,15 +176,15 @@ public class Ep12 : MonoBehaviour {
 		mEscapeMain.WhiteItemView();
 	}
 
-	public void OnTouchKakudaiBoxBtn(int _btnNun)
+	public void OnTouchKakudaiBoxBtn(int _btnNum)
 	{
 		AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0f);
 		// Each dial wheels through the nine letters of boxText, so index 8 goes back to 0;
 		// pressing a dial once from 0 shows "B" (index 1). Turning still works before the pen case
 		// is open, but no combination is ever accepted until then.
-		boxNum[_btnNun] = ++boxNum[_btnNun] % 9;
+		boxNum[_btnNum] = ++boxNum[_btnNum] % 9;
 
-		kakudaiBoxText[_btnNun].GetComponent<Text>().text = boxText[boxNum[_btnNun]];
+		kakudaiBoxText[_btnNum].GetComponent<Text>().text = boxText[boxNum[_btnNum]];
 		// Answer is shown as boxText indices, so it reads as the letters boxText[7], boxText[8],
 		// boxText[4], boxText[6], boxText[5], boxText[4], one per dial, in order.
 		int[] answer = new int[] { 7, 8, 4, 6, 5, 4 };
