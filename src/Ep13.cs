@@ -104,7 +104,7 @@ public class Ep13 : MonoBehaviour
 
 	// アイテムエディタ 
 	// アイテムエディタのパラメータ配列  
-	public EscapeReal.ItemConfig[]	itemConfig = new EscapeReal.ItemConfig[9];
+	public EscapeReal.ItemConfig[]	itemConfig = new EscapeReal.ItemConfig[(int)itemEnum.END];
 
 
 	public GameObject TitleImage;
@@ -133,39 +133,39 @@ public class Ep13 : MonoBehaviour
 		Debug.Log ("Ep12");
 		saveManager = SaveManager.Instance;
 		saveObject = saveManager.GetSaveData ();
-		itemConfig[0] = new EscapeReal.ItemConfig(
+		itemConfig[(int)itemEnum.TRUMP_CAT] = new EscapeReal.ItemConfig(
 			this.itemTrump_Cat,
 			"猫の模様のカードだ。",
 			CustomSaveData.HAVE_ITEM.ED3_TRUMP_CAT);
-		itemConfig[1] = new EscapeReal.ItemConfig(
+		itemConfig[(int)itemEnum.TRUMP_QUEEN] = new EscapeReal.ItemConfig(
 			this.itemTrump_Queen,
 			"ハートの「Q」のカードだ。",
 			CustomSaveData.HAVE_ITEM.ED3_TRUMP_QUEEN);
-		itemConfig[2] = new EscapeReal.ItemConfig(
+		itemConfig[(int)itemEnum.TRUMP_HAT] = new EscapeReal.ItemConfig(
 			this.itemTrump_Hat,
 			"帽子の絵が描いてあるカードだ。",
 			CustomSaveData.HAVE_ITEM.ED3_TRUMP_HAT);
-		itemConfig[3] = new EscapeReal.ItemConfig(
+		itemConfig[(int)itemEnum.TRUMP_ACE] = new EscapeReal.ItemConfig(
 			this.itemTrump_Ace,
 			"スペードの「A」のカードだ。",
 			CustomSaveData.HAVE_ITEM.ED3_TRUMP_ACE);
-		itemConfig[4] = new EscapeReal.ItemConfig(
+		itemConfig[(int)itemEnum.TRUMP_RABBIT] = new EscapeReal.ItemConfig(
 			this.itemTrump_Rabbit,
 			"うさぎの絵が描いてあるカードだ。",
 			CustomSaveData.HAVE_ITEM.ED3_TRUMP_RABBIT);
-		itemConfig[5] = new EscapeReal.ItemConfig(
+		itemConfig[(int)itemEnum.TRUMP_JACK] = new EscapeReal.ItemConfig(
 			this.itemTrump_Jack,
 			"クローバーの「J」のカードだ。",
 			CustomSaveData.HAVE_ITEM.ED3_TRUMP_JACK);
-		itemConfig[6] = new EscapeReal.ItemConfig(
+		itemConfig[(int)itemEnum.TRUMP_KING] = new EscapeReal.ItemConfig(
 			this.itemTrump_King,
 			"ダイヤの「K」のカードだ。",
 			CustomSaveData.HAVE_ITEM.ED3_TRUMP_KING);
-		itemConfig[7] = new EscapeReal.ItemConfig(
+		itemConfig[(int)itemEnum.TRUMP_URA] = new EscapeReal.ItemConfig(
 			this.itemTrump_Ura,
 			"これは普通の模様だね。",
 			CustomSaveData.HAVE_ITEM.ED3_TRUMP_URA);
-		itemConfig[8] = new EscapeReal.ItemConfig(
+		itemConfig[(int)itemEnum.POCKETWATCH] = new EscapeReal.ItemConfig(
 			this.itemPocketWatch,
 			"懐中時計だ。",
 			CustomSaveData.HAVE_ITEM.ED3_POCKETWATCH);
@@ -407,20 +407,20 @@ public class Ep13 : MonoBehaviour
         }
 	}
 	// 各ボタンの入力値を設定するメソッド
-	public void OnTouchKakudai2Btn(int _btnNun) {
+	public void OnTouchKakudai2Btn(int _btnNum) {
 		AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0);
 		// Each digit wheel counts 0 to 9 and wraps back to 0.
-		kakudai2num[_btnNun] = (kakudai2num[_btnNun] + 1) % 10;
-		kakudai2btn[_btnNun].GetComponent<Text>().text = kakudai2num[_btnNun].ToString();
+		kakudai2num[_btnNum] = (kakudai2num[_btnNum] + 1) % 10;
+		kakudai2btn[_btnNum].GetComponent<Text>().text = kakudai2num[_btnNum].ToString();
 		// 解いたキーロックの結果を検証する
 		// カードのアルファベットと数字の順番を当てはめて・・・ 
-		int[] num = new int[] { 1, 2, 7, 1, 2, 1, 3 };
+		int[] answer = new int[] { 1, 2, 7, 1, 2, 1, 3 };
 		// トランプのキング
 		if (GetFlags(CustomSaveData.EP13_FLAGS.IS_GET_TRUMPKING) == false) {
 			return;
 		}
-		for (int i = 0; i < num.Length; i++) {
-			if (num[i] != kakudai2num[i]) {
+		for (int i = 0; i < answer.Length; i++) {
+			if (answer[i] != kakudai2num[i]) {
 				return;
 			}
 		}
@@ -495,9 +495,9 @@ public class Ep13 : MonoBehaviour
 		}
 		// Solution order of hat numbers for slots 0 to 3, checked only after a swap and only once
 		// the hat card is held.
-		int[] num = new int[] { 2, 3, 0, 1 };
-		for (int i = 0; i < num.Length; i++) {
-			if (num[i] != kakudai4num[i]) {
+		int[] answer = new int[] { 2, 3, 0, 1 };
+		for (int i = 0; i < answer.Length; i++) {
+			if (answer[i] != kakudai4num[i]) {
 				return;
 			}
 		}
@@ -574,9 +574,9 @@ public class Ep13 : MonoBehaviour
 		Debug.Log("num" + kakudai6num[kakudai6num[6]] + "count" + kakudai6num[6]);
 		// おされた回数を競う
 		if (kakudai6num[6] == 6) {
-			int[] num = new int[] { 1, 2, 2, 2, 1, 1 };
+			int[] answer = new int[] { 1, 2, 2, 2, 1, 1 };
 			for (int i = 0; i < 6; i++) {
-				if (num[i] != kakudai6num[i]) {
+				if (answer[i] != kakudai6num[i]) {
 
 					for (int j = 0; j < 7; j++) {
 						kakudai6num[j] = 0;
@@ -612,20 +612,20 @@ public class Ep13 : MonoBehaviour
 	        StartCoroutine(mEscapeMain.Talk("荷物がいっぱい"));
         }
 	}
-	public void OnTouchKakudai9Btn(int _btnNun) {
+	public void OnTouchKakudai9Btn(int _btnNum) {
 		AudioManager.Instance.PlaySE(AUDIO.SE_KACHI, 0);
 		// Two wheels, each counting 0 to 9 and wrapping back to 0.
-		kakudai9num[_btnNun] = (kakudai9num[_btnNun] + 1) % 10;
-		kakudai9btn[_btnNun].GetComponent<Text>().text = kakudai9num[_btnNun].ToString();
+		kakudai9num[_btnNum] = (kakudai9num[_btnNum] + 1) % 10;
+		kakudai9btn[_btnNum].GetComponent<Text>().text = kakudai9num[_btnNum].ToString();
 		// 解いたキーロックの結果を検証する
 		// カードのアルファベットと数字の順番を当てはめて・・・ 
-		int[] num = new int[] { 1, 2 };
+		int[] answer = new int[] { 1, 2 };
 		// 猫のトランプ
 		if (GetFlags(CustomSaveData.EP13_FLAGS.IS_GET_TRUMPCAT) == false) {
 			return;
 		}
-		for (int i = 0; i < num.Length; i++) {
-			if (num[i] != kakudai9num[i]) {
+		for (int i = 0; i < answer.Length; i++) {
+			if (answer[i] != kakudai9num[i]) {
 				return;
 			}
 		}
