@@ -168,7 +168,7 @@ public class Ep0 : MonoBehaviour
             // マッチはとったときに火つける
         }
         // アイテムの表示を元に戻す
-        this.EscapeMain.WhiteItemView();
+        this.EscapeMain.RefreshItemView();
     }
 
     // ろうそくゲット

@@ -115,7 +115,7 @@ public class Ep1 : MonoBehaviour
         {
             Button_kakudaiLeftBox_HeartDoor_KEY.SetActive(false);
         }
-        EscapeMain.WhiteItemView();
+        EscapeMain.RefreshItemView();
     }
     public void touchKakudaiBox1()
     {

@@ -150,7 +150,7 @@ public class Ep10 : MonoBehaviour {
         {
             kakudaiBoxBirdBtn.SetActive(false);
         }
-        EscapeMain.WhiteItemView();
+        EscapeMain.RefreshItemView();
     }
 
     public void OnTouchChairKakudaiBtn()

@@ -115,7 +115,7 @@ public class Ep11 : MonoBehaviour
         if (GetFlags(CustomSaveData.EP11_FLAGS.IS_GET_MEMO))
             kakudaiPost_memo.SetActive(false);
 
-        EscapeMain.WhiteItemView();
+        EscapeMain.RefreshItemView();
     }
 
 

@@ -173,7 +173,7 @@ public class Ep12 : MonoBehaviour {
 		{
 			kakudai11sabun.SetActive(false);
 		}
-		mEscapeMain.WhiteItemView();
+		mEscapeMain.RefreshItemView();
 	}
 
 	public void OnTouchKakudaiBoxBtn(int _btnNum)

@@ -228,7 +228,7 @@ public class Ep13 : MonoBehaviour
 		
 
 		//マニュアルセーブし忘れアイテムを表示
-		mEscapeMain.WhiteItemView ();
+		mEscapeMain.RefreshItemView ();
 
 	}
 

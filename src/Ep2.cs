@@ -113,7 +113,7 @@ public class Ep2 : MonoBehaviour
         {
             ropeButton.SetActive(false);
         }
-        EscapeMain.WhiteItemView();
+        EscapeMain.RefreshItemView();
     }
 
     public void OnTouchTableButton()

@@ -107,7 +107,7 @@ public class Ep3 : MonoBehaviour
         {
             inkBlackButton.SetActive(false);
         }
-        EscapeMain.WhiteItemView();
+        EscapeMain.RefreshItemView();
     }
 
     /// <summary>

@@ -160,7 +160,7 @@ public class Ep4 : MonoBehaviour
             kingBtn.GetComponent<Button>().enabled = false;
         }
 
-        EscapeMain.WhiteItemView();
+        EscapeMain.RefreshItemView();
     }
     //旗をタップしたら分岐
     public void onTapFlag(int _flag)

@@ -90,7 +90,7 @@ public class Ep5 : MonoBehaviour {
 		    paperPaper.SetActive(false);
 		    PaperPaperButton.SetActive(false);
 	    }
-	    EscapeMain.WhiteItemView();
+	    EscapeMain.RefreshItemView();
     }
 	
 	public void OnTouchChairButton(){

@@ -60,7 +60,7 @@ public class Ep6 : MonoBehaviour {
 	}
 
     public void refreshStage(){
-	    EscapeMain.WhiteItemView();
+	    EscapeMain.RefreshItemView();
     }
 
 	/// <summary>

@@ -211,7 +211,7 @@ public class Ep7 : MonoBehaviour
             ShelfOpenBondoButton.SetActive(false);
         }
 
-        EscapeMain.WhiteItemView();
+        EscapeMain.RefreshItemView();
     }
     
     /// <summary>

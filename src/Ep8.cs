@@ -115,7 +115,7 @@ public class Ep8 : MonoBehaviour
         }
         // Redraw the item panel after any stage change so the inventory view matches the saved
         // flags.
-        EscapeMain.WhiteItemView();
+        EscapeMain.RefreshItemView();
     }
 
     /// <summary>

@@ -164,7 +164,7 @@ public class Ep9 : MonoBehaviour
             kingBtn.GetComponent<Image>().sprite = kingSpr1;
             kingBtn.GetComponent<Button>().enabled = false;
         }
-        EscapeMain.WhiteItemView();
+        EscapeMain.RefreshItemView();
     }
 
     /// <summary>

@@ -27,7 +27,7 @@ public class EscapeMain : MonoBehaviour
             itemSprite = _sprite;
             itemComment = _comment;
             itemEnum = _enum;
-            // A struct's constructor must assign every field, and setBigItem and WhiteItemView
+            // A struct's constructor must assign every field, and setBigItem and RefreshItemView
             // read list.Count, so list is never left null here.
             list = new List<Sprite>();
         }
@@ -253,7 +253,7 @@ public class EscapeMain : MonoBehaviour
                 //固有ナンバーと見比べ
                 haveItem[i] = _item.itemEnum;
                 SaveHaveItem();
-                WhiteItemView();
+                RefreshItemView();
                 if (_showBigItem)
                 {
                     setBigItem(_item);
@@ -277,7 +277,7 @@ public class EscapeMain : MonoBehaviour
             {
                 haveItem[i] = CustomSaveData.HAVE_ITEM.NONE;
                 saveObject.HaveItemSaveData[i] = CustomSaveData.HAVE_ITEM.NONE;
-                WhiteItemView();
+                RefreshItemView();
             }
         }
     }
@@ -379,7 +379,7 @@ public class EscapeMain : MonoBehaviour
         textUpdate("隅々まで探してみよう。");
     }
     //持っているアイテムの見た目を更新
-    public void WhiteItemView()
+    public void RefreshItemView()
     {
 
         for (int i = 0; i < 6; i++)

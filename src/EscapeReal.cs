@@ -238,7 +238,7 @@ public class EscapeReal : MonoBehaviour
                 //固有ナンバーと見比べ
                 haveItem[i] = _item.itemEnum;
                 SaveHaveItem();
-                WhiteItemView();
+                RefreshItemView();
                 if (_showBigItem)
                 {
                     setBigItem(_item);
@@ -262,7 +262,7 @@ public class EscapeReal : MonoBehaviour
             {
                 haveItem[i] = CustomSaveData.HAVE_ITEM.NONE;
                 saveObject.HaveItemSaveData[i] = CustomSaveData.HAVE_ITEM.NONE;
-                WhiteItemView();
+                RefreshItemView();
             }
         }
     }
@@ -326,7 +326,7 @@ public class EscapeReal : MonoBehaviour
         textUpdate("隅々まで探してみよう。");
     }
     //持っているアイテムの見た目を更新
-    public void WhiteItemView()
+    public void RefreshItemView()
     {
         for (int i = 0; i < 6; i++)
         {
